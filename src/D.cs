@@ -1,0 +1,21 @@
+using UnityEngine;
+using System.Diagnostics;
+
+public class D
+{
+    /// <summary>
+    /// Unless DEVELOPMENT_BUILD or UNITY_EDITOR is defined, calls and their argument evaluation are
+    /// removed at compile time.
+    /// </summary>
+    [Conditional("DEVELOPMENT_BUILD"),Conditional("UNITY_EDITOR")]
+    public static void Log(object log)
+    {
+        Debug.Log(log);
+    }
+
+    [Conditional("DEVELOPMENT_BUILD"),Conditional("UNITY_EDITOR")]
+    public static void LogError(object log)
+    {
+        Debug.LogError(log);
+    }
+}
