@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Belravio;
+using PlayerPrefs = PreviewLabs.PlayerPrefs;
 public class AppInitializer : MonoBehaviour {
     private static GameObject go;
     /// <summary>
@@ -22,7 +23,7 @@ public class AppInitializer : MonoBehaviour {
 
         TrackingManager.Initialize<AppsFlyerModule>();
         AdManager.Initialize<AdMobModule>();
-        AnalyticsManager.Initialize<FirebaseAnalyticsModule>();
+        Belravio.AnalyticsManager.Initialize<FirebaseAnalyticsModule>();
         NotificationManager.Initialize<OneSignalModule>();
         IAPManager.Initialize<UnityIAPModule>();
         // Defaults apply until remote values are fetched. The list values are strings, not arrays.
@@ -73,7 +74,7 @@ public class AppInitializer : MonoBehaviour {
         // so the player counts as starting at 4.0.1.
         if (startVersion == string.Empty) {
             // 新規インストール
-            if (Properties.GetClearedCount(PropertyType.Stage1) > 0) {
+            if (Properties.GetClearedCount(1) > 0) {
                 // 4.0.1以前からのアップデート
                 startVersion = "4.0.1";
             } else {

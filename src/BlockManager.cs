@@ -73,7 +73,7 @@ public class BlockManager
     // Scales the header's canvas height to world units by its share of the canvas reference
     // height. Example: a 100 header on a 1000 reference with a 10-unit view gives 1.
     HeaderHeight = RectSize.y * (headerHeight / referenceY);
-    if (Locale.CurrentLang == Language.Japanese && !PreviewLabs.PlayerPrefs.GetBool("remove_ad"))
+    if (Locale.CurrentLang == Locale.Lang.Ja && !PreviewLabs.PlayerPrefs.GetBool("remove_ad"))
     {
       // The banner is only reserved for Japanese players who have not removed ads; 50 is divided
       // by the plugin's height and scaled to world height.

@@ -10,12 +10,12 @@ public class D
     [Conditional("DEVELOPMENT_BUILD"),Conditional("UNITY_EDITOR")]
     public static void Log(object log)
     {
-        Debug.Log(log);
+        UnityEngine.Debug.Log(log);
     }
 
     [Conditional("DEVELOPMENT_BUILD"),Conditional("UNITY_EDITOR")]
     public static void LogError(object log)
     {
-        Debug.LogError(log);
+        UnityEngine.Debug.LogError(log);
     }
 }

@@ -1,5 +1,7 @@
 using System;
 
+namespace AOT;
+
 /// <summary>
 /// ネイティブから呼び出されるコールバックを示す属性
 /// </summary>

@@ -24,7 +24,7 @@ public class RemoveAdDialogController : MonoBehaviour
         AudioManager.Instance.PlaySE(SE.se_select);
         Utils.ShowLoading();
         IAPManager.Instance.Purchase(IAPProduct.RemoveAd, (product, result) => {
-            if (result == IAPResult.Success) {
+            if (result == IAPResult.Succeed) {
                 // The flag is saved at once so the purchase survives a crash before the next save.
                 PreviewLabs.PlayerPrefs.SetBool("remove_ad", true);
                 PreviewLabs.PlayerPrefs.Save();

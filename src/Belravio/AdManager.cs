@@ -82,7 +82,7 @@ namespace Belravio
         public override void OnInitialize()
         {
             this.GameObject = new GameObject("~" + GetType().Name);
-            DontDestroyOnLoad(this.GameObject);
+            UnityEngine.Object.DontDestroyOnLoad(this.GameObject);
             this.behaviour = this.GameObject.AddComponent<AdManagerBehaviour>();
         }
 

@@ -1,6 +1,5 @@
 namespace Belravio
 {
-    using GoogleMobileAds.Common;
     using System;
     using UnityEngine;
 

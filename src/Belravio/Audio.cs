@@ -4,7 +4,7 @@ namespace Belravio
     /// The enum values are used as list indexes in AudioManager, so add entries only in step with
     /// the configured clip lists.
     /// </summary>
-    public class Audio
+    namespace Audio
     {
         /// <summary>
         /// BGMの定義

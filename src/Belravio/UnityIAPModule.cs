@@ -111,7 +111,7 @@ namespace Belravio {
             if (this.callback != null) {
                 processed = this.callback.OnPurchasedProcess(product, e);
             }
-            var result = processed ? IAPResult.Succeeded : IAPResult.Failed;
+            var result = processed ? IAPResult.Succeed : IAPResult.Failed;
             this.invokePurchasedListener(product, result);
             // Pending leaves the transaction open, and Unity IAP delivers it to ProcessPurchase
             // again later.

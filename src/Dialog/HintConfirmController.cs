@@ -20,14 +20,14 @@ namespace Dialog
             // The dialog unloads before the hint is shown; the cancel path below leaves pause
             // itself.
             SceneManager.UnloadSceneAsync("HintConfirm");
-            GameObject.Find("Scripts").GetComponent<GameController>().ShowHintFromDialog();
+            GameObject.Find("Scripts").GetComponent<Game.GameController>().ShowHintFromDialog();
         }
 
         public void Cancel()
         {
             AudioManager.Instance.PlaySE(SE.se_select);
             SceneManager.UnloadSceneAsync("HintConfirm");
-            GameObject.Find("Scripts").GetComponent<GameController>().InPause = false;
+            GameObject.Find("Scripts").GetComponent<Game.GameController>().InPause = false;
         }
     }
 }

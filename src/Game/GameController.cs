@@ -22,6 +22,7 @@ namespace Game {
 			stageData = StageDataContainer.GetStageData (StageParams.Stage, StageParams.Level);
 			string stageColorName = Properties.ToStageColorName(StageParams.Stage);
 			AnalyticsManager.ViewScreen("play_" + stageColorName + "-" + StageParams.Level);
+			AnalyticsManager.PlayStage(StageParams.Stage, StageParams.Level);
 
 			initCamera ();
 			// Stages 4 and above get 6 hints instead of 3; set before initHintButton picks its
@@ -45,6 +46,7 @@ namespace Game {
 			Properties.SetLevelClear(StageParams.Stage, StageParams.Level);
 			var count = Properties.GetAllClearedCount();
 			GameCenter.ReportScore(count);
+			GameCenter.CheckAndReportAchievement(StageParams.Stage);
 
 			InPause = true;
 			Belravio.AudioManager.Instance.PlaySE(Belravio.Audio.SE.se_game_clear);

@@ -461,14 +461,14 @@ namespace Top
 			// On success, the button greys out only if "remove_ad" is already true here.
 			IAPManager.Instance.Purchase(IAPProduct.RemoveAd, (IAPProduct p, IAPResult r) => {
 				switch(r) {
-					case IAPResult.Succeeded:
+					case IAPResult.Succeed:
 							//楽観的に
 							break;
 					case IAPResult.Failed:
 							AlertController.TextLabel = "purchase_failed";
 							SceneManager.LoadScene("Alert", LoadSceneMode.Additive);
 							break;
-					case IAPResult.Canceled:
+					case IAPResult.Cancelled:
 							// 何もしない
 							break;
 				}

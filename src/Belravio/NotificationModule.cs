@@ -1,0 +1,9 @@
+namespace Belravio
+{
+  /// <summary>
+  /// Push notification module interface.
+  /// </summary>
+  public interface NotificationModule : ManagerModule, CallbackObject
+  {
+  }
+}

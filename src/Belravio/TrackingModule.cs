@@ -1,0 +1,9 @@
+namespace Belravio
+{
+  /// <summary>
+  /// Install / event tracking module interface.
+  /// </summary>
+  public interface TrackingModule : ManagerModule, CallbackObject
+  {
+  }
+}
