@@ -136,7 +136,12 @@ namespace UnityEngine
         {
             FrameRunner.Resetting += () =>
             {
-                handles.Clear(); posted.Clear(); looper = null;
+                // Requests the network already answered are delivered now, so objects that outlive
+                // the reset (the game's static module cache) are not left waiting; then all is dropped.
+                var pending = posted.ToList();
+                posted.Clear();
+                foreach (var a in pending) try { a(); } catch (Exception) { }
+                handles.Clear(); looper = null;
                 firebase = null; rewardedVideoAd = null;
             };
         }

@@ -165,6 +165,12 @@ namespace UnityEngine.Purchasing
                     listener.OnPurchaseFailed(new Product(new ProductDefinition(productId, ProductType.Consumable), Metadata(productId)), PurchaseFailureReason.ProductUnavailable);
                     return;
                 }
+                if (!open)
+                {
+                    FrameRunner.Write("[store] purchase " + productId + ": no store");
+                    listener.OnPurchaseFailed(product, PurchaseFailureReason.PurchasingUnavailable);
+                    return;
+                }
                 if (!pays)
                 {
                     FrameRunner.Write("[store] purchase " + productId + ": declined");

@@ -117,7 +117,6 @@ namespace UnityEngine
         {
             if (components[0] is RectTransform r) return r;
             r = new RectTransform { go = this };
-            components[0].replaced = true;
             components[0] = r;
             return r;
         }
@@ -183,7 +182,7 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject go;
-        internal bool awoken, started, replaced;
+        internal bool awoken, started;
 
         public GameObject gameObject => go;
         public Transform transform => go.transform;

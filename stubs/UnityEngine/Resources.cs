@@ -38,6 +38,8 @@ namespace UnityEngine
         {
             var type = systemTypeInstance ?? typeof(Object);
             if (cache.TryGetValue((path, type), out var hit) && !Object.IsNull(hit)) return hit;
+            if (typeof(Component).IsAssignableFrom(type) && cache.TryGetValue((path, typeof(GameObject)), out var pf) && !Object.IsNull(pf))
+                return ((GameObject)pf).GetComponent(type);
             var file = Path.Combine(Dir, path.Replace('/', Path.DirectorySeparatorChar) + ".json");
             if (!File.Exists(file)) return null;
             var text = File.ReadAllText(file);

@@ -241,13 +241,13 @@ namespace UnityEngine
     public static class Debug
     {
         public static bool isDebugBuild => false;
-        public static void Log(object message) => FrameRunner.Write("[log] " + message);
+        public static void Log(object message) => FrameRunner.Write("[log] " + (message ?? "Null"));
         public static void Log(object message, Object context) => Log(message);
         public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarning(object message) => FrameRunner.Write("[warning] " + message);
+        public static void LogWarning(object message) => FrameRunner.Write("[warning] " + (message ?? "Null"));
         public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
-        public static void LogError(object message) => FrameRunner.Write("[error] " + message);
+        public static void LogError(object message) => FrameRunner.Write("[error] " + (message ?? "Null"));
         public static void LogError(object message, Object context) => LogError(message);
         public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception) => Engine.WriteException(exception);

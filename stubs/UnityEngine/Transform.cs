@@ -69,7 +69,7 @@ namespace UnityEngine
                 G.localScl = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
                 G.localAngle = wa - (np != null ? WorldAngle(np) : 0f);
             }
-            if (np != null && np.scene != null && G.scene != np.scene) Engine.MoveToScene(G, np.scene);
+            if (np != null && np.scene != null && G.scene != null && G.scene != np.scene) Engine.MoveToScene(G, np.scene);
             if (!wasActive && G.Live && G.activeInHierarchy) Engine.Awaken(G);
         }
 

@@ -38,11 +38,12 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => calls.Add(call);
         public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void RemoveAllListeners() => calls.Clear();
-        // Persistent calls first, then runtime listeners, as Unity
+        // Persistent calls first, then runtime listeners; a throwing listener is logged and the rest still run
         public void Invoke()
         {
             InvokePersistent();
-            foreach (var c in calls.ToList()) c();
+            foreach (var c in calls.ToList())
+                try { c(); } catch (Exception e) { Engine.WriteException(e); }
         }
     }
 
@@ -56,7 +57,8 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0)
         {
             InvokePersistent();
-            foreach (var c in calls.ToList()) c(arg0);
+            foreach (var c in calls.ToList())
+                try { c(arg0); } catch (Exception e) { Engine.WriteException(e); }
         }
     }
 }
