@@ -4,6 +4,7 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
 
 // The host's part: starts the game as Unity would and turns example commands into input and frames.
 public static class Host
@@ -15,12 +16,16 @@ public static class Host
     {
         FrameRunner.Reset();
         Scenes.Register();
+        var input = new GameObject("~HostInput");
+        input.AddComponent<InputModule>();
+        Object.DontDestroyOnLoad(input);
         FrameRunner.RunInitializeOnLoadMethods(typeof(AppInitializer).Assembly);
         SceneManager.LoadScene("Top");
         FrameRunner.RunFrames(3);
     }
 
     // Runs one command: tap, send, key, drag, wait, pause, resume, show. Blank lines and # comments are skipped.
+    // Input commands run one frame more than their input takes, so a scene load they start has taken effect.
     public static void Execute(string commandLine)
     {
         var a = (commandLine ?? "").Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -33,7 +38,7 @@ public static class Host
             case "key" when a.Length == 2:
                 KeyCode key;
                 if (!Enum.TryParse(a[1], true, out key)) { Input($"unknown key {a[1]}"); break; }
-                FrameRunner.KeyDown(key); FrameRunner.KeyUp(key); FrameRunner.RunFrames(1);
+                FrameRunner.KeyDown(key); FrameRunner.KeyUp(key); FrameRunner.RunFrames(2);
                 break;
             case "drag" when a.Length == 5 && Numbers(a, out f): Drag(f[0], f[1], f[2], f[3]); break;
             case "wait" when a.Length == 2 && Numbers(a, out f): FrameRunner.RunSeconds(f[0]); break;
@@ -45,6 +50,26 @@ public static class Host
     }
 
     static void Input(string message) => FrameRunner.Write("[input] " + message);
+
+    // Taps and sends run inside the next frame, as Unity's EventSystem delivers clicks (so Destroy waits for
+    // that frame's end); one more frame lets a scene load they start take effect.
+    static void InFrame(Action action)
+    {
+        InputModule.Pending = action;
+        FrameRunner.RunFrames(2);
+        InputModule.Pending = null;
+    }
+
+    class InputModule : MonoBehaviour
+    {
+        internal static Action Pending;
+        void Update()
+        {
+            var action = Pending;
+            Pending = null;
+            action?.Invoke();
+        }
+    }
 
     static bool Numbers(string[] a, out float[] f)
     {
@@ -63,35 +88,30 @@ public static class Host
     }
 
     // A tap reaches the button only if it is active, enabled, interactable and an EventSystem is up.
-    static void Tap(string name)
-    {
+    static void Tap(string name) => InFrame(() => {
         var go = Active(name);
         if (go == null) return;
         var button = go.GetComponent<Button>();
-        if (button == null) { Input($"no button on {name}"); return; }
-        if (!go.activeInHierarchy || !button.enabled || !button.interactable || GameObject.Find("EventSystem") == null)
-            Input("blocked");
-        else
-            button.onClick.Invoke();
-        FrameRunner.RunFrames(1);
-    }
+        if (button == null) Input($"no button on {name}");
+        else if (!go.activeInHierarchy || !button.enabled || !button.interactable || GameObject.Find("EventSystem") == null) Input("blocked");
+        else button.onClick.Invoke();
+    });
 
     // What an editor-wired or debug button does: SendMessage with an int or string argument.
-    static void Send(string name, string method, string arg)
-    {
+    static void Send(string name, string method, string arg) => InFrame(() => {
         var go = Active(name);
-        if (go == null) return;
         int n;
+        if (go == null) return;
         if (arg == null) go.SendMessage(method);
         else if (int.TryParse(arg, NumberStyles.Integer, Inv, out n)) go.SendMessage(method, n);
         else go.SendMessage(method, arg);
-        FrameRunner.RunFrames(1);
-    }
+    });
 
     // Press at world (x1, y1), move to (x2, y2) over a few frames, release.
     static void Drag(float x1, float y1, float x2, float y2)
     {
         const int steps = 6;
+        if (Camera.main == null) { Input("no camera"); return; }
         var from = Camera.main.WorldToScreenPoint(new Vector3(x1, y1, 0));
         var to = Camera.main.WorldToScreenPoint(new Vector3(x2, y2, 0));
         FrameRunner.MouseDown(from);
@@ -102,7 +122,7 @@ public static class Host
             FrameRunner.RunFrames(1);
         }
         FrameRunner.MouseUp();
-        FrameRunner.RunFrames(1);
+        FrameRunner.RunFrames(2);
     }
 
     // One line per active object: name, world position, text, colour; children indented.

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -35,8 +36,7 @@ public static class Scenes
         var main = Ui("Panel_Main", canvas).Size(1080, 1920);
         foreach (var p in Panels) Ui(p, main).Size(1080, 1920);
         var setting = Child(main, "Panel_Setting");
-        Ui("Button_Left", canvas).At(-480, 0);
-        Badge("badge_settings", Child(canvas, "Button_Left"));
+        Badge("badge_settings", Ui("Button_Left", canvas).At(-480, 0));
         Ui("Button_Right", canvas).At(480, 0);
         var sound = Ui("Button_Sound", setting).At(0, 300);
         Label("Text_On", sound, "sound_on");
@@ -193,21 +193,14 @@ public static class Scenes
     // A GameObject with the given components under parent (local position zero).
     static GameObject Obj(string name, GameObject parent, params Type[] components)
     {
-        var go = new GameObject(name);
-        foreach (var type in components) go.AddComponent(type);
+        var go = new GameObject(name, components);
         if (parent != null) go.transform.SetParent(parent.transform, false);
         return go;
     }
 
     // A UI object: a RectTransform plus the given components.
-    static GameObject Ui(string name, GameObject parent, params Type[] components)
-    {
-        var go = new GameObject(name);
-        if (go.GetComponent<RectTransform>() == null) go.AddComponent<RectTransform>();
-        foreach (var type in components) go.AddComponent(type);
-        if (parent != null) go.transform.SetParent(parent.transform, false);
-        return go;
-    }
+    static GameObject Ui(string name, GameObject parent, params Type[] components) =>
+        Obj(name, parent, components.Prepend(typeof(RectTransform)).ToArray());
 
     static GameObject Label(string name, GameObject parent, string text)
     {
@@ -216,14 +209,9 @@ public static class Scenes
         return go;
     }
 
-    // A badge that hides once its PlayerPrefs key is set; the key is set before its Awake runs.
-    static void Badge(string key, GameObject parent)
-    {
-        var go = Ui("Badge", parent, typeof(Image));
-        go.SetActive(false);
-        go.AddComponent<BadgeIcon>().DataKey = key;
-        go.SetActive(true);
-    }
+    // A badge that hides once its PlayerPrefs key is set (Awake, which reads the key, waits for the build's end).
+    static void Badge(string key, GameObject parent) =>
+        Ui("Badge", parent, typeof(Image), typeof(BadgeIcon)).GetComponent<BadgeIcon>().DataKey = key;
 
     static GameObject Child(GameObject parent, string name) => parent.transform.Find(name).gameObject;
 

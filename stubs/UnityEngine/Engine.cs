@@ -279,6 +279,7 @@ namespace UnityEngine
                 return true;
             }
             if (type.IsValueType || type == typeof(string)) { result = v; return true; }
+            if (type.IsArray && type.GetArrayRank() > 1) return false; // Unity does not copy 2-D arrays
             if (type.IsArray)
             {
                 var et = type.GetElementType();
