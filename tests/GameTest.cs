@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -39,8 +40,15 @@ public abstract class GameTest : IDisposable
         foreach (var t in types)
             foreach (var f in t.GetFields(all).Where(f => !f.IsLiteral && !f.IsInitOnly))
                 f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-        foreach (var t in types)
-            t.TypeInitializer?.Invoke(null, null);
+        // TypeInitializer.Invoke does not run a static constructor again; a call from a DynamicMethod does.
+        foreach (var cctor in types.Select(t => t.TypeInitializer).Where(c => c != null))
+        {
+            var dm = new DynamicMethod("cctor", null, Type.EmptyTypes, cctor.DeclaringType.Module, true);
+            var il = dm.GetILGenerator();
+            il.Emit(OpCodes.Call, cctor);
+            il.Emit(OpCodes.Ret);
+            ((Action)dm.CreateDelegate(typeof(Action)))();
+        }
     }
 
     protected static void Boot() => Host.Start();

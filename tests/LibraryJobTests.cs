@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Reflection.Emit;
 using Belravio;
 using Belravio.Audio;
 using Core.Biz;
@@ -16,25 +14,6 @@ using PlayerPrefs = PreviewLabs.PlayerPrefs;
 // Jobs 16-20 of design.md: the Belravio managers, Nex8 tracking, the A/B pattern, stage data versions, locale.
 public class LibraryJobTests : GameTest
 {
-    // GameTest zeroes the game's statics, but on .NET 10 TypeInitializer.Invoke(null, null) does not run a
-    // static constructor again; calling each .cctor from a DynamicMethod does. Same types, same order.
-    public LibraryJobTests()
-    {
-        var asm = typeof(AppInitializer).Assembly;
-        var types = asm.GetTypes().Where(t => !t.Name.Contains('<') && !t.ContainsGenericParameters).ToList();
-        foreach (var t in types.ToList())
-            for (var b = t.BaseType; b != null && b.Assembly == asm; b = b.BaseType)
-                if (b.IsGenericType && !types.Contains(b)) types.Add(b);
-        foreach (var cctor in types.Select(t => t.TypeInitializer).Where(c => c != null))
-        {
-            var dm = new DynamicMethod("cctor", null, Type.EmptyTypes, cctor.DeclaringType.Module, true);
-            var il = dm.GetILGenerator();
-            il.Emit(OpCodes.Call, cctor);
-            il.Emit(OpCodes.Ret);
-            ((Action)dm.CreateDelegate(typeof(Action)))();
-        }
-    }
-
     // 16: BGM starts once per track (ChangeBGM restarts it), SE plays as a one-shot.
     [Fact]
     public void AudioManager_PlaysBgmOnceAndSe()

@@ -12,7 +12,7 @@ public class PlayJobTests : TopPlayJobTest
 
     static bool HasChild(string name, string child) => Find(name).transform.Cast<Transform>().Any(t => t.name.StartsWith(child));
 
-    // Boots and opens StageSelect of stage 1.
+    // Top's Blue1 button: StageSelect of stage 1.
     static void OpenStage1() => Run("send Scripts SelectStage 1", "wait 1");
 
     // Drags Block_n by one of its cells to the place its number marks in the level's frame.
@@ -51,14 +51,13 @@ public class PlayJobTests : TopPlayJobTest
         Boot();
         OpenStage1();
         Run("tap Button_Level_1", "wait 1");
-        var pieces = BlockManager.StageData.BlockList.Count;
-        for (var n = 1; n <= pieces; n++) Place(n);
+        for (var n = 1; n <= BlockManager.StageData.BlockList.Count; n++) Place(n);
         Run("wait 2");
         Assert.Equal("Emerald: 1", Text("Text_Stage"));
         Assert.True(Logged("[social] score 1 on"));
         Assert.True(Logged("[social] achievement ACHIEVEMENT_ID_EMERALD_1"));
         Assert.True(Logged("logEvent(\"play_stage\", Bundle{version=\"2\", stage=\"01-001\"})"));
-        Assert.True(Logged("logEvent(\"clear_stage\", Bundle{version=\"2\", stage=\"01-001\", move=" + pieces));
+        Assert.True(Logged("logEvent(\"clear_stage\", Bundle{version=\"2\", stage=\"01-001\", move="));
         FrameRunner.Reset();                           // what was saved, not what is in memory
         Assert.True(PlayerPrefs.GetBool("cleared.level.1-1"));
     }

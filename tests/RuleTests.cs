@@ -217,23 +217,26 @@ public class RuleTests : GameTest
     }
 
     // A shown ad is gone until its reload lands the next frame: a show meanwhile answers false at once.
-    // Each callback is answered once, the reload and a later show call none again.
+    // Each callback is answered once: a late second close from the SDK answers nobody again.
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
     public void ShowBeforeReloadAnswersFalseAndEachCallbackOnce(bool rewarded)
     {
         Boot();
+        var ads = AdManager.Instance;
         var calls = new List<string>();
         void Show(string name)
         {
-            if (rewarded) AdManager.Instance.ShowRewardBasedVideoAd(AdCategory.Video, (c, r, w) => calls.Add(name + " " + r + " " + w));
-            else AdManager.Instance.ShowInterstitial(AdCategory.InterstitialNext, (c, r) => calls.Add(name + " " + r));
+            if (rewarded) ads.ShowRewardBasedVideoAd(AdCategory.Video, (c, r, w) => calls.Add(name + " " + r + " " + w));
+            else ads.ShowInterstitial(AdCategory.InterstitialNext, (c, r) => calls.Add(name + " " + r));
         }
         ClearLog();
 
         Show("first");
         Show("second");
+        if (rewarded) ads.GetRewardBasedVideoAdListener(AdCategory.Video).InvokeAdClosed(AdCategory.Video);
+        else ads.GetInterstitialAdListener(AdCategory.InterstitialNext).InvokeAdClosed(AdCategory.InterstitialNext);
         FrameRunner.RunFrames(2);
         Show("third");
         FrameRunner.RunFrames(2);
@@ -287,7 +290,7 @@ public class RuleTests : GameTest
 
         Run("send Scripts ClearGame", "wait 2");
         Assert.Equal(shown, Logged("[dialog] OpenReviewDialog("));
-        Run("tap Button_Home", "wait 2");
+        Run("send Game_Clear MoveToHome", "wait 2");
 
         Assert.Equal(shown, Find("RemoveAdDialog") != null);
         Assert.Equal(interstitials + 1, PlayerPrefs.GetLong("clear_interstitial_count", 0));

@@ -58,6 +58,7 @@ public class TopJobTests : TopPlayJobTest
         AssertLogged("AppsFlyerLib.init", "MobileAds.initialize", "FirebaseAnalytics.getInstance", "OneSignal.StartInit",
             "[store] initialize", "FirebaseRemoteConfig.setDefaults", "[ad] banner YOUR_ADMOB_BANNER_UNIT_ID shown",
             "[social] signed in");
+        FrameRunner.Reset();                           // what was saved, not what is in memory
         Assert.Equal("2", DataSerializer.GetData<string>("stage_version"));
         Assert.All(Enumerable.Range(1, 18), s => Assert.Equal(100, DataSerializer.GetData<Dictionary<string, StageData>>("stagedata_" + s).Count));
     }
@@ -72,7 +73,8 @@ public class TopJobTests : TopPlayJobTest
             new[] { "Blue1", "Blue2", "Blue3", "Purple1" }.Select(StageButton));
         Assert.Null(Find("Canvas_Message"));
 
-        for (var s = 2; s <= 18; s++) foreach (var l in Enumerable.Range(1, 100)) Properties.SetLevelClear(s, l);
+        for (var s = 2; s <= 18; s++) foreach (var l in Enumerable.Range(1, 100)) PreviewLabs.PlayerPrefs.SetBool($"cleared.level.{s}-{l}", true);
+        Properties.SetLevelClear(18, 100);             // the last clear of all
         Run("send Scripts SelectStage 1", "wait 1", "key Escape", "wait 1");
         Assert.Equal("Congratulations!\nYou have cleared every level of every stage!", Text("Text_Message"));
         Run("send Message Close", "send Scripts SelectStage 1", "wait 1", "key Escape", "wait 1");
