@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // Jobs 6-7 of design.md: StageSelect, playing a level to its clear.
-public class PlayJobTests : TopPlayJobTest
+public class PlayJobTests : GameTest
 {
     static string Text(string name) => Find(name).GetComponent<Text>().text;
 
@@ -57,7 +57,7 @@ public class PlayJobTests : TopPlayJobTest
         Assert.True(Logged("[social] score 1 on"));
         Assert.True(Logged("[social] achievement ACHIEVEMENT_ID_EMERALD_1"));
         Assert.True(Logged("logEvent(\"play_stage\", Bundle{version=\"2\", stage=\"01-001\"})"));
-        Assert.True(Logged("logEvent(\"clear_stage\", Bundle{version=\"2\", stage=\"01-001\", move="));
+        Assert.True(Logged("logEvent(\"clear_stage\", Bundle{version=\"2\", stage=\"01-001\", move=" + BlockManager.StageData.BlockList.Count + ","));
         FrameRunner.Reset();                           // what was saved, not what is in memory
         Assert.True(PlayerPrefs.GetBool("cleared.level.1-1"));
     }

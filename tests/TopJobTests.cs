@@ -1,38 +1,13 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using System.Reflection.Emit;
 using Belravio;
 using Core.Biz;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Base of the job tests. GameTest's reset reruns each static constructor of the game through
-// TypeInitializer.Invoke, which .NET 10 skips (fields stay null); this reruns them by a direct call.
-public abstract class TopPlayJobTest : GameTest
-{
-    protected TopPlayJobTest()
-    {
-        var asm = typeof(AppInitializer).Assembly;
-        var types = asm.GetTypes().Where(t => !t.Name.Contains('<') && !t.ContainsGenericParameters).ToList();
-        foreach (var t in types.ToList())
-            for (var b = t.BaseType; b != null && b.Assembly == asm; b = b.BaseType)
-                if (b.IsGenericType && !types.Contains(b)) types.Add(b);
-        foreach (var cctor in types.Select(t => t.TypeInitializer).Where(c => c != null))
-        {
-            var call = new DynamicMethod("cctor", null, Type.EmptyTypes, asm.ManifestModule, true);
-            var il = call.GetILGenerator();
-            il.Emit(OpCodes.Call, cctor);
-            il.Emit(OpCodes.Ret);
-            call.Invoke(null, null);
-        }
-    }
-}
-
 // Jobs 1-5 of design.md: start, Top, its panels, sound, stage choice.
-public class TopJobTests : TopPlayJobTest
+public class TopJobTests : GameTest
 {
     static string Text(string name) => Find(name).GetComponent<Text>().text;
 

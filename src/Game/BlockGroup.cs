@@ -103,11 +103,11 @@ namespace Game
                 disableBottomShadow();
             }
 
+            // Every release counts as a move, even a drop outside the frame.
+            stageFrameScript.MoveCount++;
 			if (stageFrameScript.IsFilledAll()) {
 				gameController.SendMessage("ClearGame");
 			}
-            // Every release counts as a move, even a drop outside the frame.
-            stageFrameScript.MoveCount++;
            
 			IsCatchBlock = false;
 		}
