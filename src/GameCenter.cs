@@ -123,7 +123,7 @@ public class GameCenter
     {
         // Scores are silently dropped while not logged in; nothing queues them for later.
         if (!Logined) { return; }
-        const string leaderboardId = "LEADERBOARD_ID_PLACEHOLDER";
+        const string leaderboardId = GameCenterConfig.LeadersBoardId;
         Social.ReportScore(score, leaderboardId, success => {
         });
     }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using System.Reflection.Emit;
 using System.Text.Json;
 using Belravio;
 using Nex8Tracking;
@@ -18,22 +17,6 @@ using PlayerPrefs = PreviewLabs.PlayerPrefs;
 // remote lists, tracking JSON, locale.
 public class RuleTests : GameTest
 {
-    // GameTest zeroes the game's statics, but on .NET 10 TypeInitializer.Invoke does not run a static
-    // constructor again; calling each .cctor from a DynamicMethod does.
-    public RuleTests()
-    {
-        var asm = typeof(AppInitializer).Assembly;
-        foreach (var cctor in asm.GetTypes().Where(t => !t.Name.Contains('<') && !t.ContainsGenericParameters)
-                     .Select(t => t.TypeInitializer).Where(c => c != null))
-        {
-            var call = new DynamicMethod("cctor", null, Type.EmptyTypes, asm.ManifestModule, true);
-            var il = call.GetILGenerator();
-            il.Emit(OpCodes.Call, cctor);
-            il.Emit(OpCodes.Ret);
-            call.Invoke(null, null);
-        }
-    }
-
     // ---- Properties ----
 
     [Fact]
@@ -157,8 +140,9 @@ public class RuleTests : GameTest
 
         var rects = BlockRects();
         var frame = Utils.GetRect(Vector2.zero, Find("Stage").GetComponent<Game.StageFrame>().Size);
-        var inRow = rects.SelectMany((a, i) => rects.Skip(i + 1).Select(b => (a, b)))
-            .Where(p => Math.Min(p.a.yMax, p.b.yMax) - Math.Max(p.a.yMin, p.b.yMin) > 0.01f).ToList();
+        var pairs = rects.SelectMany((a, i) => rects.Skip(i + 1).Select(b => (a, b))).ToList();
+        var inRow = pairs.Where(p => Math.Min(p.a.yMax, p.b.yMax) - Math.Max(p.a.yMin, p.b.yMin) > 0.01f).ToList();
+        Assert.DoesNotContain(pairs, p => p.a.Overlaps(p.b));
         Assert.Equal(gap, inRow.Min(p => Math.Max(p.a.xMin, p.b.xMin) - Math.Min(p.a.xMax, p.b.xMax)), 3);
         Assert.All(rects, r => Assert.True(BlockManager.InGameRect(r)));
         if (gap > 0) Assert.DoesNotContain(rects, r => r.Overlaps(frame));
@@ -184,6 +168,20 @@ public class RuleTests : GameTest
 
         Assert.Equal(shown, string.Join(",", texts));
         Assert.False(Find("Button_Hint").GetComponent<Button>().enabled);
+    }
+
+    // ---- Debug menu in the game ----
+
+    // Next and previous cross stage ends both ways: 9-100 goes on to 10-1, 2-1 back to 1-100.
+    [Fact]
+    public void DebugNextAndPreviousCrossStages()
+    {
+        StartLevel(9, 100);
+        Run("send Scripts Debug_Next");
+        Assert.Equal((10, 1), (StageParams.Stage, StageParams.Level));
+        StartLevel(2, 1);
+        Run("send Scripts Debug_Prev");
+        Assert.Equal((1, 100), (StageParams.Stage, StageParams.Level));
     }
 
     // ---- Ads ----
@@ -371,12 +369,12 @@ public class RuleTests : GameTest
         Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", grab.x, grab.y, drop.x, drop.y));
     }
 
-    // The frame's cells row by row: '#' filled, '.' empty.
+    // The frame's cells row by row: '#' filled, '.' empty, ' ' a hole.
     static string Cells()
     {
         var frame = Find("Stage").GetComponent<Game.StageFrame>();
         return string.Join("/", Enumerable.Range(0, frame.Rows).Select(r =>
-            new string(Enumerable.Range(0, frame.Cols).Select(c => frame.IsEmptyCell(r, c) ? '.' : '#').ToArray())));
+            new string(Enumerable.Range(0, frame.Cols).Select(c => !frame.Settable(r, c) ? ' ' : frame.IsEmptyCell(r, c) ? '.' : '#').ToArray())));
     }
 
     static List<Rect> BlockRects() =>

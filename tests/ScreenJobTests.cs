@@ -1,7 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Reflection.Emit;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -10,28 +6,6 @@ using PlayerPrefs = PreviewLabs.PlayerPrefs;
 // Jobs 8-15 of design.md share these: a save to start from, a level to be in, a clear to reach.
 public abstract class ScreenServiceTest : GameTest
 {
-    // GameTest nulls the game's statics, but on .NET 10 TypeInitializer.Invoke does not run a static
-    // constructor again, so they stay null; an emitted call to each .cctor does (harmless once GameTest does).
-    static readonly Lazy<List<Action>> initializers = new Lazy<List<Action>>(() => {
-        var asm = typeof(AppInitializer).Assembly;
-        var types = asm.GetTypes().Where(t => !t.Name.Contains('<') && !t.ContainsGenericParameters).ToList();
-        foreach (var t in types.ToList())
-            for (var b = t.BaseType; b != null && b.Assembly == asm; b = b.BaseType)
-                if (b.IsGenericType && !types.Contains(b)) types.Add(b);
-        return types.Where(t => t.TypeInitializer != null).Select(t => {
-            var m = new DynamicMethod("cctor", null, Type.EmptyTypes, asm.ManifestModule, true);
-            var il = m.GetILGenerator();
-            il.Emit(OpCodes.Call, t.TypeInitializer);
-            il.Emit(OpCodes.Ret);
-            return (Action)m.CreateDelegate(typeof(Action));
-        }).ToList();
-    });
-
-    protected ScreenServiceTest()
-    {
-        foreach (var init in initializers.Value) init();
-    }
-
     // Boots the game on a save holding these PlayerPrefs values (bool or int).
     protected static void Start(params (string key, object value)[] saved)
     {

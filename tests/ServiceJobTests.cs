@@ -33,8 +33,12 @@ public class ServiceJobTests : ScreenServiceTest
         Start();
         Play(1, 1);
         Clear();
-        Run("send Game_Clear MoveToHome", "wait 1.5", "send Scripts ShowRanking", "send Scripts ShowAchievement");
-        Assert.True(Logged("[social] leaderboard: LEADERBOARD_ID_PLACEHOLDER 1"));
+        Run("send Game_Clear MoveToHome", "wait 1.5");
+        GameCenter.Logined = false;                    // signed out: the ranking logs in on demand
+        ClearLog();
+        Run("send Scripts ShowRanking", "send Scripts ShowAchievement");
+        Assert.True(Logged("[social] signed in"));
+        Assert.True(Logged("[social] leaderboard: LEADERBOARD_ID 1"));
         Assert.True(Logged("[social] achievements: ACHIEVEMENT_ID_EMERALD_1 100%"));
     }
 

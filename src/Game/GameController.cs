@@ -265,7 +265,7 @@ namespace Game {
 		}
 
 		public void Debug_Next() {
-			if (StageParams.Level == 100 && StageParams.Stage == 9) return;
+			if (StageParams.Level == 100 && StageParams.Stage == 18) return;
 			StageParams.Level++;
 			if (StageParams.Level > 100) {
 				StageParams.Stage++;
@@ -279,7 +279,7 @@ namespace Game {
 			StageParams.Level--;
 			if (StageParams.Level < 1) {
 				StageParams.Stage--;
-				StageParams.Level = 1;
+				StageParams.Level = 100;
 			}
 			SceneManager.LoadScene("Game");
 		}
