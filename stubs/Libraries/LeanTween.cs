@@ -41,13 +41,8 @@ public static class LeanTween
     public static LTDescr move(GameObject gameObject, Vector2 to, float time)
     {
         // As LeanTween does: a 2D target keeps the current z.
-        return move(gameObject, new Vector3(to.x, to.y, gameObject.transform.position.z), time);
-    }
-
-    public static LTDescr move(GameObject gameObject, Vector3 to, float time)
-    {
         return add(new LTDescr { kind = LTDescr.Kind.Move, target = gameObject, trans = gameObject.transform,
-            from = gameObject.transform.position, to = to, time = time });
+            from = gameObject.transform.position, to = new Vector3(to.x, to.y, gameObject.transform.position.z), time = time });
     }
 
     public static LTDescr move(RectTransform rectTrans, Vector3 to, float time)

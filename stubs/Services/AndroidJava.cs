@@ -65,19 +65,15 @@ namespace UnityEngine
         // Java calls the proxy: runs the C# method of that name (any access) with the given arguments.
         public virtual AndroidJavaObject Invoke(string methodName, object[] args)
         {
-            args = args ?? new object[0];
             for (var t = GetType(); t != null; t = t.BaseType)
             {
                 var m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == args.Length);
                 if (m == null) continue;
-                var ps = m.GetParameters();
-                var a = args.Select((v, i) => v == null || ps[i].ParameterType.IsInstanceOfType(v) ? v
-                    : Convert.ChangeType(v, ps[i].ParameterType, CultureInfo.InvariantCulture)).ToArray();
                 try
                 {
-                    var r = m.Invoke(this, a);
-                    return r == null ? null : r as AndroidJavaObject ?? AndroidJavaObject.Make("java.lang.Object", r);
+                    m.Invoke(this, args);
+                    return null;
                 }
                 catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             }
@@ -88,7 +84,7 @@ namespace UnityEngine
 #pragma warning disable CS8981 // Unity's own name
     public struct jvalue
     {
-        public bool z; public sbyte b; public char c; public short s; public int i; public long j; public float f; public double d; public IntPtr l;
+        public IntPtr l;
     }
 
     public static class AndroidJNIHelper
@@ -96,17 +92,7 @@ namespace UnityEngine
         public static IntPtr GetMethodID(IntPtr javaClass, string methodName, string signature)
             => JavaLayer.NewHandle(new[] { methodName, signature });
 
-        public static jvalue[] CreateJNIArgArray(object[] args) => args.Select(a => a switch
-        {
-            bool v => new jvalue { z = v },
-            int v => new jvalue { i = v },
-            long v => new jvalue { j = v },
-            float v => new jvalue { f = v },
-            double v => new jvalue { d = v },
-            string v => new jvalue { l = AndroidJavaObject.Make("java.lang.String", v).GetRawObject() },
-            AndroidJavaObject v => new jvalue { l = v.GetRawObject() },
-            _ => new jvalue(),
-        }).ToArray();
+        public static jvalue[] CreateJNIArgArray(object[] args) => args.Select(a => new jvalue { l = ((AndroidJavaObject)a).GetRawObject() }).ToArray();
     }
 
     public static class AndroidJNI
@@ -155,7 +141,6 @@ namespace UnityEngine
 
         internal static T Run<T>(AndroidJavaObject self, string member, object[] args, bool isStatic, bool isField)
         {
-            if (!isField) args = args ?? new object[] { null };
             FrameRunner.Write("[android] " + self.className + "." + member + (isField ? "" : "(" + Args(args) + ")"));
             if (!Table.TryGetValue(self.className + "." + member, out var entry))
             {
@@ -165,9 +150,7 @@ namespace UnityEngine
             }
             var r = entry is Handler h ? h(self, args) : entry;
             if (r == null) return default(T);
-            if (r is T t) return t;
-            if (r is AndroidJavaObject o && o.value != null) r = o.value;
-            return r is T t2 ? t2 : (T)Convert.ChangeType(r, typeof(T), CultureInfo.InvariantCulture);
+            return (T)r;
         }
 
         // Runs an action on the next engine frame (Java callbacks that come later, like a filled ad request).

@@ -30,7 +30,6 @@ namespace UnityEngine
             ["android.content.res.Resources.getDisplayMetrics"] = H((s, a) => AndroidJavaObject.Make("android.util.DisplayMetrics")),
             ["android.util.DisplayMetrics.density"] = 1f,
             ["android.view.View.VISIBLE"] = 0,
-            ["android.view.View.INVISIBLE"] = 4,
             ["android.view.View.GONE"] = 8,
             ["android.view.ViewGroup$LayoutParams.MATCH_PARENT"] = -1,
             ["android.view.ViewGroup$LayoutParams.WRAP_CONTENT"] = -2,
@@ -80,11 +79,9 @@ namespace UnityEngine
             [Ads + "InterstitialAd.setAdUnitId"] = H((s, a) => s.fields["unit"] = a[0]),
             [Ads + "InterstitialAd.getAdUnitId"] = H((s, a) => Unit(s)),
             [Ads + "InterstitialAd.loadAd"] = H((s, a) => Fill(s, "onAdLoaded")),
-            [Ads + "InterstitialAd.isLoaded"] = H((s, a) => s.fields.ContainsKey("loaded")),
             [Ads + "InterstitialAd.show"] = H((s, a) => ShowAd(s, "interstitial", "onAdOpened", "onAdClosed")),
             [RewardedVideoAd + ".setRewardedVideoAdListener"] = H((s, a) => s.fields["listener"] = a[0]),
             [RewardedVideoAd + ".loadAd"] = H((s, a) => { s.fields["unit"] = a[0]; return Fill(s, "onRewardedVideoAdLoaded"); }),
-            [RewardedVideoAd + ".isLoaded"] = H((s, a) => s.fields.ContainsKey("loaded")),
             [RewardedVideoAd + ".show"] = H((s, a) => ShowAd(s, "rewarded", "onRewardedVideoAdOpened", "onRewarded", "onRewardedVideoAdClosed")),
 
             // SNS: this device has no app to share with; the plugin answers "3" (NoIntentApp) at once.

@@ -9,9 +9,9 @@ using UnityEngine.Purchasing.Security;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum ProductType { Consumable, NonConsumable }
+    public enum InitializationFailureReason { PurchasingUnavailable }
+    public enum PurchaseFailureReason { PurchasingUnavailable, ProductUnavailable, UserCancelled, PaymentDeclined }
     public enum PurchaseProcessingResult { Complete, Pending }
 
     public interface IPurchasingModule { }
@@ -36,9 +36,8 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+        public ProductDefinition(string id, ProductType type) { this.id = id; }
         public string id { get; }
-        public ProductType type { get; }
     }
 
     public class ProductMetadata
@@ -62,7 +61,6 @@ namespace UnityEngine.Purchasing
         public ProductMetadata metadata { get; }
         public string receipt { get; internal set; }
         public string transactionID { get; internal set; }
-        public bool hasReceipt => receipt != null;
     }
 
     public class ProductCollection
@@ -202,16 +200,10 @@ namespace UnityEngine.Purchasing.Security
 {
     public class IAPSecurityException : Exception
     {
-        public IAPSecurityException() { }
         public IAPSecurityException(string message) : base(message) { }
     }
 
-    public interface IPurchaseReceipt
-    {
-        string productID { get; }
-        DateTime purchaseDate { get; }
-        string transactionID { get; }
-    }
+    public interface IPurchaseReceipt { }
 
     // The app's obfuscated store keys: empty here; no key is made and nothing is decoded.
     public static class GooglePlayTangle
@@ -239,15 +231,9 @@ namespace UnityEngine.Purchasing.Security
             string Text(string key) => (r[key] as JValue)?.Value as string;
             if (Text("Store") != StandInStore.Name) throw new IAPSecurityException("Not a receipt of this store");
             if (Text("BundleId") != appBundleId) throw new IAPSecurityException("Receipt of another app");
-            return new IPurchaseReceipt[] { new Receipt(Text("ProductId"), Text("TransactionID")) };
+            return new IPurchaseReceipt[] { new Receipt() };
         }
 
-        private class Receipt : IPurchaseReceipt
-        {
-            public Receipt(string productID, string transactionID) { this.productID = productID; this.transactionID = transactionID; }
-            public string productID { get; }
-            public DateTime purchaseDate { get; } = DateTime.UtcNow;
-            public string transactionID { get; }
-        }
+        private class Receipt : IPurchaseReceipt { }
     }
 }

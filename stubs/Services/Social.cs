@@ -9,16 +9,9 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface IUserProfile
-    {
-        string userName { get; }
-        string id { get; }
-    }
-
-    public interface ILocalUser : IUserProfile
+    public interface ILocalUser
     {
         void Authenticate(Action<bool> callback);
-        bool authenticated { get; }
     }
 
     public interface ISocialPlatform
@@ -66,12 +59,9 @@ namespace UnityEngine.SocialPlatforms
         private class LocalUser : ILocalUser
         {
             public string userName => "Player";
-            public string id => "local-player";
-            public bool authenticated { get; private set; }
 
             public void Authenticate(Action<bool> callback)
             {
-                authenticated = true;
                 FrameRunner.Write("[social] signed in: " + userName);
                 callback?.Invoke(true);
             }

@@ -5,21 +5,15 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingOrder { get; set; }
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public sealed class SpriteRenderer : Renderer
     {
         public Color color { get; set; } = Color.white;
-        public Sprite sprite { get; set; }
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
-        // Sprite size in world units: 1x1 unless the prefab gives one (or the sprite has one)
+        // Sprite size in world units: 1x1 unless the prefab gives one
         public Vector2 size { get; set; } = Vector2.one;
-        public override Bounds bounds
+        public Bounds bounds
         {
             get
             {
@@ -39,7 +33,6 @@ namespace UnityEngine
     public sealed class Texture2D : Texture
     {
         public Texture2D(int width, int height) { w = width; h = height; }
-        public static Texture2D whiteTexture => new Texture2D(4, 4) { name = "white" };
         // Reads the size from a PNG header (IHDR); other data keeps the current size
         public bool LoadImage(byte[] data)
         {
@@ -48,58 +41,28 @@ namespace UnityEngine
             h = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
             return true;
         }
-        public void Apply() { }
     }
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
-        internal static Sprite Named(string name) => new Sprite { name = name, rect = new Rect(0, 0, 100, 100) };
+            new Sprite { rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
     }
 
-    public class Collider2D : Behaviour
-    {
-        public Vector2 offset { get; set; }
-        public bool isTrigger { get; set; }
-    }
-
-    public sealed class BoxCollider2D : Collider2D
+    public sealed class BoxCollider2D : Behaviour
     {
         public Vector2 size { get; set; } = Vector2.one;
-    }
-
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
-    public sealed class Canvas : Behaviour
-    {
-        public RenderMode renderMode { get; set; }
-        public Camera worldCamera { get; set; }
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public float scaleFactor { get; set; } = 1f;
     }
 
     // A named blank clip
     public sealed class AudioClip : Object
     {
-        public float length { get; set; } = 1f;
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, length = (float)lengthSamples / Math.Max(1, frequency) };
         internal static AudioClip Named(string name) => new AudioClip { name = name };
     }
 
-    public sealed class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
-    }
+    public sealed class AudioListener : Behaviour { }
 
     // Playing a clip writes "[audio] <clip name>"
     public sealed class AudioSource : Behaviour
@@ -108,9 +71,7 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool playOnAwake { get; set; } = true;
-        public float time { get; set; }
         public bool isPlaying { get; private set; }
         bool paused;
 
@@ -120,12 +81,8 @@ namespace UnityEngine
             if (clip != null) FrameRunner.Write("[audio] " + clip.name);
         }
         public void PlayOneShot(AudioClip clip) { if (clip != null) FrameRunner.Write("[audio] " + clip.name); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) => PlayOneShot(clip);
-        public void Stop() { isPlaying = false; paused = false; time = 0; }
+        public void Stop() { isPlaying = false; paused = false; }
         public void Pause() { if (isPlaying) { isPlaying = false; paused = true; } }
         public void UnPause() { if (paused) { paused = false; isPlaying = true; } }
-
-        // Unity plays the clip when the source wakes up with playOnAwake
-        void Awake() { if (playOnAwake && enabled && clip != null) Play(); }
     }
 }

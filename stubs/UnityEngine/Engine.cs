@@ -22,10 +22,9 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         internal static SceneData active, building, ddol;
         internal static bool suppressAwake;      // while copying; Awake also waits while a scene is built
-        static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
-        static readonly List<(string name, bool additive, AsyncOperation op)> pendingLoads = new List<(string, bool, AsyncOperation)>();
+        static readonly List<Object> pendingDestroy = new List<Object>();
+        static readonly List<(string name, bool additive)> pendingLoads = new List<(string, bool)>();
         static readonly List<(SceneData scene, AsyncOperation op)> pendingUnloads = new List<(SceneData, AsyncOperation)>();
-        static readonly List<(MonoBehaviour mb, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         static readonly Dictionary<(Type, string), MethodInfo[]> methodCache = new Dictionary<(Type, string), MethodInfo[]>();
 
         internal static SceneData CreationScene => building ?? ActiveScene;
@@ -53,16 +52,15 @@ namespace UnityEngine
 
         internal static void KeepOnLoad(Object target)
         {
-            var g = target as GameObject ?? (target as Component)?.gameObject;
+            var g = (GameObject)target;
             if (Object.IsNull(g) || g.scene == null) return;
-            while (g.parentGo != null) g = g.parentGo;  // Unity keeps the whole root
             MoveToScene(g, DdolScene);
         }
 
         internal static bool IsUI(Type t)
         {
             for (; t != null; t = t.BaseType)
-                if (t.Namespace == "UnityEngine.UI" || t == typeof(Canvas)) return true;
+                if (t.Namespace == "UnityEngine.UI") return true;
             return false;
         }
 
@@ -82,17 +80,9 @@ namespace UnityEngine
         // Calls a message method (any access) with 0 or 1 argument; exceptions become one [exception] line
         internal static bool Call(Component c, string name, object arg = null, bool hasArg = false)
         {
-            var ms = Methods(c.GetType(), name);
-            if (ms.Length == 0) return false;
-            var m = ms.FirstOrDefault(x => x.GetParameters().Length == (hasArg ? 1 : 0)) ?? ms[0];
-            var ps = m.GetParameters();
-            object[] args = ps.Length == 0 ? null
-                : new[] { hasArg ? arg : (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
-            try
-            {
-                var r = m.Invoke(c, args);
-                if (r is IEnumerator e && c is MonoBehaviour mb) Coroutines.Start(mb, e);  // IEnumerator Start() etc.
-            }
+            var m = Methods(c.GetType(), name).FirstOrDefault(x => x.GetParameters().Length == (hasArg ? 1 : 0));
+            if (m == null) return false;
+            try { m.Invoke(c, hasArg ? new[] { arg } : null); }
             catch (Exception e) { WriteException(e); }
             return true;
         }
@@ -134,18 +124,14 @@ namespace UnityEngine
         internal static IEnumerable<Object> FindObjects(Type type)
         {
             var gos = objects.Where(g => !g.destroyed && g.activeInHierarchy).ToList();
-            if (type == typeof(GameObject)) return gos;
             return gos.SelectMany(g => g.components.Where(c => !c.destroyed && type.IsInstanceOfType(c))).ToList();
         }
 
-        internal static void InvokeLater(MonoBehaviour mb, string method, float t) => invokes.Add((mb, method, Time.time + t));
-        internal static void CancelInvokes(MonoBehaviour mb) => invokes.RemoveAll(i => ReferenceEquals(i.mb, mb));
-
         // ---- destroy ------------------------------------------------------------------
 
-        internal static void ScheduleDestroy(Object obj, float t)
+        internal static void ScheduleDestroy(Object obj)
         {
-            if (!Object.IsNull(obj)) pendingDestroy.Add((obj, Time.time + t));
+            if (!Object.IsNull(obj)) pendingDestroy.Add(obj);
         }
 
         internal static void DestroyNow(Object obj)
@@ -179,9 +165,9 @@ namespace UnityEngine
 
         static void ProcessDestroys()
         {
-            var due = pendingDestroy.Where(p => p.at <= Time.time).ToList();
-            pendingDestroy.RemoveAll(p => p.at <= Time.time);
-            foreach (var p in due) DestroyNow(p.obj);
+            var due = pendingDestroy.ToList();
+            pendingDestroy.Clear();
+            foreach (var p in due) DestroyNow(p);
             foreach (var (scene, op) in pendingUnloads.ToList())
             {
                 foreach (var g in objects.Where(o => o.scene == scene && o.parentGo == null).ToList()) DestroyNow(g);
@@ -195,18 +181,12 @@ namespace UnityEngine
 
         // ---- instantiate ----------------------------------------------------------------
 
-        internal static Object Instantiate(Object original, Vector3? pos, Quaternion? rot, Transform parent)
+        internal static Object Instantiate(Object original, Vector3? pos, Quaternion? rot)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            if (original is ScriptableObject || original is TextAsset || !(original is GameObject || original is Component))
-            {
-                var copy = original.ShallowCopy();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
-            var srcGo = original as GameObject ?? ((Component)original).gameObject;
+            var srcGo = (GameObject)original;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-            var scene = parent != null && parent.gameObject.scene != null ? parent.gameObject.scene : CreationScene;
+            var scene = CreationScene;
             bool oldSuppress = suppressAwake;
             suppressAwake = true;
             GameObject root;
@@ -218,20 +198,19 @@ namespace UnityEngine
             }
             finally { suppressAwake = oldSuppress; }
             root.name = srcGo.name + "(Clone)";
-            if (parent != null) { root.parentGo = parent.gameObject; parent.gameObject.children.Add(root); }
             if (pos.HasValue) root.transform.position = pos.Value;
             if (rot.HasValue) root.transform.rotation = rot.Value;
             if (root.Live) Awaken(root);
-            return original is GameObject ? root : map[original];
+            return root;
         }
 
         static GameObject CopyTree(GameObject src, SceneData scene, Dictionary<Object, Object> map)
         {
             var g = new GameObject(src.name, scene)
             {
-                activeField = src.activeField, tagField = src.tagField, isStatic = src.isStatic, layer = src.layer,
+                activeField = src.activeField, tagField = src.tagField, isStatic = src.isStatic,
                 localPos = src.localPos, localScl = src.localScl, localAngle = src.localAngle,
-                sizeDelta = src.sizeDelta, pivot = src.pivot, anchorMin = src.anchorMin, anchorMax = src.anchorMax,
+                sizeDelta = src.sizeDelta,
             };
             if (src.transform is RectTransform) g.ToRect();
             map[src] = g;
@@ -319,12 +298,7 @@ namespace UnityEngine
 
         // ---- scenes ----------------------------------------------------------------------
 
-        internal static AsyncOperation QueueLoad(string name, bool additive)
-        {
-            var op = new AsyncOperation();
-            pendingLoads.Add((name, additive, op));
-            return op;
-        }
+        internal static void QueueLoad(string name, bool additive) => pendingLoads.Add((name, additive));
 
         internal static AsyncOperation QueueUnload(string name)
         {
@@ -339,7 +313,7 @@ namespace UnityEngine
         {
             var loads = pendingLoads.ToList();
             pendingLoads.Clear();
-            foreach (var (name, additive, op) in loads)
+            foreach (var (name, additive) in loads)
             {
                 if (!builders.TryGetValue(name, out var build))
                 {
@@ -361,8 +335,6 @@ namespace UnityEngine
                 finally { building = old; }
                 // As in a scene load: every object exists, with its fields set, before the Awake calls
                 foreach (var g in objects.Where(o => o.parentGo == null).ToList()) Awaken(g);
-                op.Finish();
-                SceneManagement.SceneManager.RaiseLoaded(scene, additive);
             }
         }
 
@@ -381,14 +353,7 @@ namespace UnityEngine
                 }
             foreach (var b in Behaviours())
                 if (b.started && b.enabledField && !b.destroyed && b.go.activeInHierarchy) Call(b, "Update");
-            foreach (var i in invokes.Where(i => i.at <= Time.time).ToList())
-            {
-                invokes.Remove(i);
-                if (!Object.IsNull(i.mb)) Call(i.mb, i.method);
-            }
             Coroutines.Tick(false);
-            foreach (var b in Behaviours())
-                if (b.started && b.enabledField && !b.destroyed && b.go.activeInHierarchy) Call(b, "LateUpdate");
             Coroutines.Tick(true);
             ProcessDestroys();
             Input.EndFrame();
@@ -409,7 +374,7 @@ namespace UnityEngine
             builders.Clear();
             active = building = ddol = null;
             suppressAwake = false;
-            pendingDestroy.Clear(); pendingLoads.Clear(); pendingUnloads.Clear(); invokes.Clear();
+            pendingDestroy.Clear(); pendingLoads.Clear(); pendingUnloads.Clear();
             Coroutines.Clear();
         }
     }

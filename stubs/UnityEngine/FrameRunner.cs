@@ -76,11 +76,9 @@ namespace UnityEngine
             catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
             var methods = types
                 .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                .Select(m => (m, a: m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()))
-                .Where(x => x.a != null && x.m.GetParameters().Length == 0)
-                .OrderBy(x => x.a.loadType == RuntimeInitializeLoadType.BeforeSceneLoad ? 0 : 1)
+                .Where(m => m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>() != null && m.GetParameters().Length == 0)
                 .ToList();
-            foreach (var (m, _) in methods)
+            foreach (var m in methods)
             {
                 try { m.Invoke(null, null); }
                 catch (Exception e) { Engine.WriteException(e); }

@@ -5,21 +5,17 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
     public class Transform : Component, IEnumerable
     {
         internal Transform() { }
         GameObject G => go;
 
-        public Vector3 localPosition { get => G.localPos; set => G.localPos = value; }
         public Vector3 localScale { get => G.localScl; set => G.localScl = value; }
         public Vector3 localEulerAngles
         {
             get => new Vector3(0, 0, Mathf.Repeat(G.localAngle, 360f));
             set => G.localAngle = value.z;
         }
-        public Quaternion localRotation { get => Quaternion.Euler(0, 0, G.localAngle); set => G.localAngle = value.eulerAngles.z; }
         public Vector3 eulerAngles
         {
             get => new Vector3(0, 0, Mathf.Repeat(WorldAngle(G), 360f));
@@ -33,24 +29,11 @@ namespace UnityEngine
             get => G.parentGo == null ? G.localPos : Point(G.parentGo, G.localPos);
             set => G.localPos = G.parentGo == null ? value : InversePoint(G.parentGo, value);
         }
-        public Vector3 TransformPoint(Vector3 p) => Point(G, p);
-        public Vector3 InverseTransformPoint(Vector3 p) => InversePoint(G, p);
 
         public void Rotate(float xAngle, float yAngle, float zAngle) => G.localAngle += zAngle;
         public void Rotate(Vector3 eulers) => G.localAngle += eulers.z;
-        public void Rotate(Vector3 eulers, Space relativeTo) => G.localAngle += eulers.z;
-        public void Translate(Vector3 v) => position += v;
-        public void Translate(float x, float y, float z) => position += new Vector3(x, y, z);
 
         public Transform parent { get => G.parentGo?.transform; set => SetParent(value, true); }
-        public Transform root { get { var g = G; while (g.parentGo != null) g = g.parentGo; return g.transform; } }
-        public int childCount => G.children.Count;
-        public Transform GetChild(int index) => G.children[index].transform;
-        public int GetSiblingIndex() => G.parentGo?.children.IndexOf(G) ?? 0;
-        public void SetAsLastSibling() { var p = G.parentGo; if (p != null) { p.children.Remove(G); p.children.Add(G); } }
-        public void SetAsFirstSibling() { var p = G.parentGo; if (p != null) { p.children.Remove(G); p.children.Insert(0, G); } }
-        public void SetSiblingIndex(int i) { var p = G.parentGo; if (p != null) { p.children.Remove(G); p.children.Insert(Mathf.Clamp(i, 0, p.children.Count), G); } }
-        public bool IsChildOf(Transform t) { for (var g = G; g != null; g = g.parentGo) if (g == t.go) return true; return false; }
 
         public void SetParent(Transform parent) => SetParent(parent, true);
         public void SetParent(Transform parent, bool worldPositionStays)
@@ -73,18 +56,8 @@ namespace UnityEngine
             if (!wasActive && G.Live && G.activeInHierarchy) Engine.Awaken(G);
         }
 
-        // Direct children, inactive ones too; "a/b" walks down
-        public Transform Find(string n)
-        {
-            var g = G;
-            foreach (var part in n.Split('/'))
-            {
-                g = g.children.FirstOrDefault(c => !c.destroyed && c.name == part);
-                if (g == null) return null;
-            }
-            return g.transform;
-        }
-        public Transform FindChild(string n) => Find(n);
+        // Direct children, inactive ones too
+        public Transform Find(string n) => G.children.FirstOrDefault(c => !c.destroyed && c.name == n)?.transform;
 
         public IEnumerator GetEnumerator() => G.children.Where(c => !c.destroyed).Select(c => c.transform).ToList().GetEnumerator();
 
@@ -117,7 +90,7 @@ namespace UnityEngine
         }
     }
 
-    // UI transform: anchoredPosition is the local x, y; rect is centred on the pivot
+    // UI transform: anchoredPosition is the local x, y; rect is centred on it (the pivot is the middle)
     public sealed class RectTransform : Transform
     {
         internal RectTransform() { }
@@ -126,14 +99,7 @@ namespace UnityEngine
             get => new Vector2(go.localPos.x, go.localPos.y);
             set => go.localPos = new Vector3(value.x, value.y, go.localPos.z);
         }
-        public Vector3 anchoredPosition3D { get => go.localPos; set => go.localPos = value; }
         public Vector2 sizeDelta { get => go.sizeDelta; set => go.sizeDelta = value; }
-        public Vector2 pivot { get => go.pivot; set => go.pivot = value; }
-        public Vector2 anchorMin { get => go.anchorMin; set => go.anchorMin = value; }
-        public Vector2 anchorMax { get => go.anchorMax; set => go.anchorMax = value; }
-        public Rect rect => new Rect(-go.pivot.x * go.sizeDelta.x, -go.pivot.y * go.sizeDelta.y, go.sizeDelta.x, go.sizeDelta.y);
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size) =>
-            go.sizeDelta = axis == Axis.Horizontal ? new Vector2(size, go.sizeDelta.y) : new Vector2(go.sizeDelta.x, size);
-        public enum Axis { Horizontal, Vertical }
+        public Rect rect => new Rect(-0.5f * go.sizeDelta.x, -0.5f * go.sizeDelta.y, go.sizeDelta.x, go.sizeDelta.y);
     }
 }
