@@ -1,4 +1,4 @@
-// Stand-in for Unity: renderers, sprites, textures, 2D colliders, Canvas and audio (nothing is drawn or played).
+// Stand-in for Unity: renderers, sprites, textures, 2D colliders and audio (nothing is drawn or played).
 using System;
 
 namespace UnityEngine
