@@ -75,6 +75,24 @@ public class ServiceJobTests : ScreenServiceTest
         Assert.NotNull(Find("Canvas_Main"));
     }
 
+    // Job 14: AppButton shows one app with its downloaded icon and opens its store URL.
+    [Fact]
+    public void AppButtonShowsOneAppAndOpensItsStore()
+    {
+        Start();
+        var go = new GameObject("AppButton");
+        var button = go.AddComponent<AppButton>();
+        foreach (var (field, value) in new (string, object)[] { ("iconImage", go.AddComponent<RawImage>()),
+            ("nameText", new GameObject("Text_AppName").AddComponent<Text>()), ("buttonImage", new GameObject("Image").AddComponent<Image>()) })
+            typeof(AppButton).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(button, value);
+        button.SetData("Tile Merge", "tiles.png", "https://play.google.com/store/apps/details?id=com.example.tiles", new Color(1, 0, 0));
+        Run("wait 0.1");
+        Assert.Equal(64, go.GetComponent<RawImage>().texture.width);
+        Assert.Equal("Tile Merge", TextOf("Text_AppName"));
+        button.OpenUrl();
+        Assert.True(Logged("[url] https://play.google.com/store/apps/details?id=com.example.tiles"));
+    }
+
     // Job 15: the debug menu stays hidden; the 900 unlock set clears stages 1-9, the data clear wipes them.
     [Fact]
     public void DebugMenuHiddenUnlockSetAndDataClear()
