@@ -1,7 +1,6 @@
 // Stand-in for Core.Biz.DataSerializer (a key/value store of serialised objects), written from the
 // game's calls. Values live in memory as objects plus their JSON (Newtonsoft.Json); a save writes
 // every value to <Application.persistentDataPath>/DataSerializer.json, read back at first use.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
@@ -32,18 +31,10 @@ namespace Core.Biz
         {
             if (!Entries.TryGetValue(key, out var e)) return default;
             if (e.HasValue && e.Value is T same) return same;
-            try
-            {
-                var value = JsonConvert.DeserializeObject<T>(e.Json);
-                e.Value = value;
-                e.HasValue = true;
-                return value;
-            }
-            catch (JsonException ex)
-            {
-                UnityEngine.Debug.LogWarning("DataSerializer: " + key + " is not a " + typeof(T).Name + " (" + ex.Message + ")");
-                return default;
-            }
+            var value = JsonConvert.DeserializeObject<T>(e.Json);
+            e.Value = value;
+            e.HasValue = true;
+            return value;
         }
 
         public static void SetData<T>(string key, T value, bool save)
@@ -65,8 +56,7 @@ namespace Core.Biz
         {
             string dir = UnityEngine.Application.persistentDataPath;
             Directory.CreateDirectory(dir);
-            string path = Path.Combine(dir, FileName), temp = path + ".tmp";
-            using (var writer = new JsonTextWriter(new StreamWriter(temp)))
+            using (var writer = new JsonTextWriter(new StreamWriter(Path.Combine(dir, FileName))))
             {
                 writer.WriteStartObject();
                 foreach (var pair in entries)
@@ -76,7 +66,6 @@ namespace Core.Biz
                 }
                 writer.WriteEndObject();
             }
-            File.Move(temp, path, true);
         }
 
         static Dictionary<string, Entry> load()
@@ -84,18 +73,10 @@ namespace Core.Biz
             var result = new Dictionary<string, Entry>();
             string path = Path.Combine(UnityEngine.Application.persistentDataPath, FileName);
             if (!File.Exists(path)) return result;
-            try
-            {
-                // Dates stay text, so values come back as they were written.
-                using var reader = new JsonTextReader(new StreamReader(path)) { DateParseHandling = DateParseHandling.None };
-                foreach (var pair in JObject.Load(reader))
-                    result[pair.Key] = new Entry { Json = pair.Value.ToString(Formatting.None) };
-            }
-            catch (JsonException e)
-            {
-                UnityEngine.Debug.LogWarning("DataSerializer: unreadable " + path + ", starting empty (" + e.Message + ")");
-                result.Clear();
-            }
+            // Dates stay text, so values come back as they were written.
+            using var reader = new JsonTextReader(new StreamReader(path)) { DateParseHandling = DateParseHandling.None };
+            foreach (var pair in JObject.Load(reader))
+                result[pair.Key] = new Entry { Json = pair.Value.ToString(Formatting.None) };
             return result;
         }
     }

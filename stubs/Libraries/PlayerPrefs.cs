@@ -1,7 +1,6 @@
 // Stand-in for PreviewLabs.PlayerPrefs (a file-backed replacement for Unity's PlayerPrefs),
 // written from the game's calls. Values live in memory; Save writes them all to
 // <Application.persistentDataPath>/PlayerPrefs.json, read back at first use.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
@@ -56,9 +55,7 @@ namespace PreviewLabs
             }
             string dir = UnityEngine.Application.persistentDataPath;
             Directory.CreateDirectory(dir);
-            string path = Path.Combine(dir, FileName), temp = path + ".tmp";
-            File.WriteAllText(temp, root.ToString(Formatting.Indented));
-            File.Move(temp, path, true);
+            File.WriteAllText(Path.Combine(dir, FileName), root.ToString(Formatting.Indented));
         }
 
         static Dictionary<string, object> Values => values ??= load();
@@ -68,25 +65,17 @@ namespace PreviewLabs
             var result = new Dictionary<string, object>();
             string path = Path.Combine(UnityEngine.Application.persistentDataPath, FileName);
             if (!File.Exists(path)) return result;
-            try
+            using var reader = new JsonTextReader(new StreamReader(path)) { DateParseHandling = DateParseHandling.None };
+            foreach (var pair in JObject.Load(reader))
             {
-                using var reader = new JsonTextReader(new StreamReader(path)) { DateParseHandling = DateParseHandling.None };
-                foreach (var pair in JObject.Load(reader))
+                var entry = ((JObject)pair.Value).First as JProperty;
+                result[pair.Key] = entry.Name switch
                 {
-                    var entry = ((JObject)pair.Value).First as JProperty;
-                    result[pair.Key] = entry.Name switch
-                    {
-                        "bool" => entry.Value.Value<bool>(),
-                        "int" => entry.Value.Value<int>(),
-                        "long" => entry.Value.Value<long>(),
-                        _ => entry.Value.Value<string>(),
-                    };
-                }
-            }
-            catch (Exception e) when (e is JsonException || e is InvalidCastException || e is NullReferenceException || e is FormatException)
-            {
-                UnityEngine.Debug.LogWarning("PlayerPrefs: unreadable " + path + ", starting empty (" + e.Message + ")");
-                result.Clear();
+                    "bool" => entry.Value.Value<bool>(),
+                    "int" => entry.Value.Value<int>(),
+                    "long" => entry.Value.Value<long>(),
+                    _ => entry.Value.Value<string>(),
+                };
             }
             return result;
         }
