@@ -56,8 +56,11 @@ public class ScreenJobTests : ScreenServiceTest
         Assert.NotNull(Find("Game_Pause"));
         Run("send Game_Pause Play");
         Assert.Null(Find("Game_Pause"));
-        Run("key Escape", "send Game_Pause SelectStage", "wait 1");
+        Run("key Escape");
+        Assert.Equal(0.4f, Belravio.AudioManager.Instance.GetVolume());
+        Run("send Game_Pause SelectStage", "wait 1");
         Assert.NotNull(Find("Canvas_StageSelect"));
+        Assert.Equal(1f, Belravio.AudioManager.Instance.GetVolume());
         Assert.True(Logged("[ad] interstitial"));
         Assert.True(Logged("logEvent(\"exit_stage\", Bundle{version=\"2\", stage=\"01-001\""));
     }

@@ -7,7 +7,7 @@ namespace Game {
 
 		// Use this for initialization
 		void Start () {
-			// BGM is lowered while paused and restored in Play.
+			// BGM is lowered while paused and restored when the pause ends, by Play or by leaving the level.
 			Belravio.AudioManager.Instance.SetVolume(0.4f, Belravio.AudioManager.Type.BGM);
 		}
 
@@ -35,6 +35,7 @@ namespace Game {
 		private void loadSceneWithAd(string scene) {
 			Belravio.AudioManager.Instance.PlaySE(Belravio.Audio.SE.se_select);
 			Belravio.AudioManager.Instance.StopBGM();
+			Belravio.AudioManager.Instance.SetVolume(1f, Belravio.AudioManager.Type.BGM);
 			// Play time counts from game start and includes time spent paused.
 			AnalyticsManager.ExitStage(StageParams.Stage, StageParams.Level, Time.time - StartTime);
 			Fade.Out().AddOnFadeOutComplete((fade) => {
