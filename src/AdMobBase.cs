@@ -87,9 +87,10 @@ public abstract class AdMobBase : AdBannerImpl, AdInterstitialImpl, AdRectangleI
 	}
 
 	public void ShowRectangle() {
-		// This throws if HideRectangle ran and no load has run since, because rectangleView is
-		// then null.
-		rectangleView.Show();
+		// Nothing to show while no rectangle is loaded, e.g. after HideRectangle.
+		if (rectangleView != null) {
+			rectangleView.Show();
+		}
 	}
 
 	/// <summary>バナーを初期化する</summary>
@@ -128,7 +129,8 @@ public abstract class AdMobBase : AdBannerImpl, AdInterstitialImpl, AdRectangleI
 		}
 
 		// Initialize an InterstitialAd.
-		interstitial = new InterstitialAd(unitId);
+		var ad = new InterstitialAd(unitId);
+		interstitial = ad;
 		
 		// Create an empty ad request.
 		AdRequest.Builder builder = new AdRequest.Builder();
@@ -142,14 +144,19 @@ public abstract class AdMobBase : AdBannerImpl, AdInterstitialImpl, AdRectangleI
 			}
 		};
 		interstitial.AdFailedToLoad += (sender, args) => {
-			interstitial = null;
+			// A newer interstitial may already have replaced this one; it is kept.
+			ad.Destroy();
+			if (interstitial == ad) {
+				interstitial = null;
+			}
 			if (listener != null && listener.AdFailedToLoad != null) {
 				listener.AdFailedToLoad();
 			}
 		};
 		interstitial.AdClosed += (sender, args) => {
 			// The reference is cleared on close so that a used ad is never shown twice; a new one
-			// has to be loaded.
+			// has to be loaded. The used native object is released.
+			ad.Destroy();
 			interstitial = null;
 			if (listener != null && listener.AdClosed != null) {
 				listener.AdClosed();

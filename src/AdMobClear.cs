@@ -39,9 +39,9 @@ public class AdMobClear : AdMob
 		if (interstitial != null && interstitial.IsLoaded()) {
 			interstitial.Show();
 			AnalyticsManager.SendAdInterstitialShow("AdMob");
-		} else {
-			// When no ad is ready, this call only starts a load; the ad can be shown on a later
-			// call.
+		} else if (interstitial == null) {
+			// When no ad is ready or loading, this call only starts a load; the ad can be shown on
+			// a later call.
 			LoadInterstitial();
 		}
 	}

@@ -46,6 +46,7 @@ public class AppButton : MonoBehaviour {
 			} else {
 				yield return new WaitForSeconds(5f);
 			}
+			www.Dispose();
 		}
 	}
 }

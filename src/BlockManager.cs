@@ -172,8 +172,8 @@ public class BlockManager
         var blockG = blockGroupScriptList[i];
         // The gap is added after each piece, so the width check counts the gaps of the pieces
         // already in the row but not a trailing one. A piece wider than stageCols still goes alone
-        // into its own row.
-        if (rowCols + blockG.Cols > stageCols)
+        // into its own row; a row is never cut before its first piece.
+        if (row.Count > 0 && rowCols + blockG.Cols > stageCols)
         {
           Utils.Shuffle(row);
           blockList.Add(row);

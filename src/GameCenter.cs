@@ -177,9 +177,12 @@ public class GameCenter
         }
 
         int allClearedCount = Properties.GetAllClearedCount();
-        // Exact match, so this reports once, on the clear that brings the total to 900.
+        // Exact match, so each reports once, on the clear that brings the total to 900 or 1800.
         if (allClearedCount == 900) { // 全勲章クリア
             achvList.Add(GameCenter.Achievements.Stage900);
+        }
+        if (allClearedCount == 1800) { // every level of all 18 stages
+            achvList.Add(GameCenter.Achievements.Stage1800);
         }
         
         reportAchievements(achvList);
@@ -188,7 +191,7 @@ public class GameCenter
     // ごく小、小、中、大、極 レベル回数最大の報酬
     private static Achievements getLevelCategoryAchievement(int stage)
     {
-        const int EGG = 1, ANIMAL = 4, BIRD = 7, FOOD = 10;
+        const int EGG = 1, ANIMAL = 4, BIRD = 7, FOOD = 10, DEMIGOD = 13, CREATOR = 16;
         int top;
         int tail;
 
@@ -204,6 +207,12 @@ public class GameCenter
         } else if (10 <= stage && stage <= 12) {
             top = FOOD;
             tail = FOOD + 2;
+        } else if (13 <= stage && stage <= 15) {
+            top = DEMIGOD;
+            tail = DEMIGOD + 2;
+        } else if (16 <= stage && stage <= 18) {
+            top = CREATOR;
+            tail = CREATOR + 2;
         } else {
             return Achievements.None;
         }
@@ -224,6 +233,10 @@ public class GameCenter
         }
         if (allMax) {
             switch (top) {
+            case CREATOR:
+                return Achievements.Creator;
+            case DEMIGOD:
+                return Achievements.Demigod;
             case FOOD:
                 return Achievements.Master;
             case BIRD:

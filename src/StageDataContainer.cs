@@ -22,7 +22,7 @@ public class StageData
 
 public class StageDataContainer
 {
-    public static void Initialize()
+    public static void Initialize(string storedVersion = null)
     {
         string stageVersion = DataSerializer.GetData<string>("stage_version");
 
@@ -35,8 +35,9 @@ public class StageDataContainer
             
         bool isV1 = false;
 
-        // Cleared levels in stage 1 mark old progress, so that player keeps the "_v1" layouts.
-        if (Properties.GetClearedCount(1) > 0)
+        // Cleared levels in stage 1 mark old progress, so that player keeps the "_v1" layouts. A
+        // rebuild keeps the version stored before it.
+        if (storedVersion == "1" || (string.IsNullOrEmpty(storedVersion) && Properties.GetClearedCount(1) > 0))
         {
             isV1 = true;
             stageVersion = "1";
@@ -94,8 +95,9 @@ public class StageDataContainer
             // Clearing the version marker is required: Initialize returns at once while
             // "stage_version" is set, so without it nothing would be rewritten and the second read
             // would still be null.
+            string stageVersion = DataSerializer.GetData<string>("stage_version");
             DataSerializer.RemoveData("stage_version", false);
-            Initialize();
+            Initialize(stageVersion);
 
             stageDataDict = DataSerializer.GetData<Dictionary<string, StageData>>(key);
         }

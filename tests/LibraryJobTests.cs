@@ -14,7 +14,7 @@ using PlayerPrefs = PreviewLabs.PlayerPrefs;
 // Jobs 16-20 of design.md: the Belravio managers, Nex8 tracking, the A/B pattern, stage data versions, locale.
 public class LibraryJobTests : GameTest
 {
-    // 16: BGM starts once per track (ChangeBGM restarts it), SE plays as a one-shot.
+    // 16: BGM starts once per track (ChangeBGM restarts it), SE plays as a one-shot; fades keep the volume.
     [Fact]
     public void AudioManager_PlaysBgmOnceAndSe()
     {
@@ -26,6 +26,16 @@ public class LibraryJobTests : GameTest
         AudioManager.Instance.PlaySE(SE.se_hint);
         Assert.Equal(new[] { "[audio] bgm_game1", "[audio] bgm_game1", "[audio] se_hint" },
             FrameRunner.Lines.Where(l => l.StartsWith("[audio]")));
+
+        // Fades keep the volume set: after a fade-out the next track plays at it, a fade-in ends at it.
+        AudioManager.Instance.SetVolume(0.5f);
+        AudioManager.Instance.StopBGMWithFade(0.1f);
+        Run("wait 0.3");
+        AudioManager.Instance.PlayBGM(BGM.bgm_start);
+        Assert.Equal(0.5f, AudioManager.Instance.GetVolume());
+        AudioManager.Instance.PlayBGMWithFade(BGM.bgm_game1, 0.1f);
+        Run("wait 0.3");
+        Assert.Equal(0.5f, AudioManager.Instance.GetVolume());
     }
 
     // 16: disabled banner and interstitial show nothing (the banner is hidden at once) until enabled again.
@@ -121,11 +131,11 @@ public class LibraryJobTests : GameTest
         var item = new Item.Builder().SetName("Hint pack").SetCode("hint3").SetQuantity(2).SetUnitPrice(1.5).Build();
         Tracker.Instance.BoughtItems("order-1", 3, 0, 0, 0.25, new List<Item> { item });
         Tracker.Instance.RegisteredMember(new Member.Builder().SetSex(Member.Sex.Female)
-            .SetGeneration(Member.Generation.Thirties).SetAccountId("p1").Build());
+            .SetGeneration(Member.Generation.Thirties).SetOccupation(null).SetAccountId("p1").Build());
 
         var itemJson = "{'ec1': '','ec2': '','ec3': '','en': 'Hint pack','ew': '','eu': '','ei': 'hint3','es': '','ee': '','ecy': '','eq': 2,'eup': 1.5}";
         Assert.True(Logged(("[log] BoughtItems: {'eo': 'order-1','ez': 3,'ed': 0,'ef': 0,'et': 0.25,'items': [" + itemJson + "]}").Replace('\'', '"')));
-        Assert.True(Logged("[log] RegisteredMember: {'sx': 2,'gn': 30,'oc': '','pf': '','ac': 'p1'}".Replace('\'', '"')));
+        Assert.True(Logged("[log] RegisteredMember: {'sx': 2,'gn': 30,'oc': null,'pf': '','ac': 'p1'}".Replace('\'', '"')));
     }
 
     // 18: a failed download keeps Default and saves nothing; the remote JSON (type 2 at ratio 0, type 3 at

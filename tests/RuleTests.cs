@@ -149,6 +149,18 @@ public class RuleTests : GameTest
         Assert.False(Logged("Block Allocate Failed"));
     }
 
+    // A piece wider than the screen's columns still gets a row of its own, so the level starts
+    // (the layout only logs that it does not fit).
+    [Fact]
+    public void PieceWiderThanTheScreenStillStartsTheLevel()
+    {
+        Boot();
+        Screen.SetResolution(150, 1920, false);
+        StartLevel(16, 5);
+        Assert.False(Logged("[exception]"));
+        Assert.True(Logged("Block Allocate Failed"));
+    }
+
     // ---- Hint button ----
 
     // The button shows the hints left; it is disabled when they run out (3 in stages 1-3) or every

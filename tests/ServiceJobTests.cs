@@ -59,16 +59,18 @@ public class ServiceJobTests : ScreenServiceTest
         Assert.True(Logged("[url] https://www.example.com/contact/en"));
     }
 
-    // Job 14: one coloured row with its icon per app but this one; a tap opens its store page; Close goes back to Top.
+    // Job 14: one coloured row with its icon per app but this one (colours repeat); a tap opens its store page; Close goes back to Top.
     [Fact]
     public void RecommendedAppsListOpenAndClose()
     {
         Start();
+        Properties.BlockColors = Properties.BlockColors.Take(2).ToArray();   // more apps than colours
         Run("send Scripts OpenRecommendApps", "wait 2");
         var rows = Find("ScrollContent").transform.Cast<Transform>().ToList();
         Assert.Equal(new[] { "Tile Merge", "One Line", "Color Sort" }, rows.Select(r => r.Find("Text_Title").GetComponent<Text>().text));
         Assert.All(rows, r => Assert.True(r.Find("Image_Icon").gameObject.activeSelf));
         Assert.Equal(new Color(46 / 255f, 204 / 255f, 113 / 255f), rows[0].GetComponent<Image>().color);
+        Assert.Equal(rows[0].GetComponent<Image>().color, rows[2].GetComponent<Image>().color);
         Run("tap RecommendAppRow(Clone)");
         Assert.True(Logged("[url] https://play.google.com/store/apps/details?id=com.example.tiles"));
         Run("send Scripts Close", "wait 1");

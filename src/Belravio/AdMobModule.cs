@@ -45,8 +45,12 @@ namespace Belravio
                 }
 
                 // Calls from other threads are queued here and run on the next Update on the Unity
-                // thread, in the order they were added.
-                actionList.Add(action);
+                // thread, in the order they were added. The lock keeps Update from running or
+                // clearing the list meanwhile.
+                lock (actionList)
+                {
+                    actionList.Add(action);
+                }
             }
 
             /// <summary>
@@ -79,8 +83,11 @@ namespace Belravio
 
                 // Every queued action runs in one frame, and then the list is emptied. An action
                 // that throws stops the rest, and the list is not cleared.
-                actionList.ForEach(a => a.Invoke());
-                actionList.Clear();
+                lock (actionList)
+                {
+                    actionList.ForEach(a => a.Invoke());
+                    actionList.Clear();
+                }
             }
         }
 
@@ -454,14 +461,14 @@ namespace Belravio
                 // デリゲートを実行
                 if (showInterstitialCallback != null)
                 {
+                    // The callback is taken when the close event fires, so a show started before
+                    // the queued action runs keeps its own callback.
+                    var callback = showInterstitialCallback;
+                    showInterstitialCallback = null;
                     // メインスレッドで実行
                     Behaviour.RunOnUnityThread(() =>
                     {
-                        // The callback field is read when the queued action runs, not when the
-                        // close event fires. A show started in between would have its own callback
-                        // invoked here and then cleared.
-                        showInterstitialCallback.Invoke(category, true);
-                        showInterstitialCallback = null;
+                        callback.Invoke(category, true);
                     });
                 }
 
@@ -634,13 +641,15 @@ namespace Belravio
                 // デリゲートを実行
                 if (showRewardBasedVideoCallback != null)
                 {
+                    // Taken at the close event, as for interstitials.
+                    var callback = showRewardBasedVideoCallback;
+                    showRewardBasedVideoCallback = null;
                     // メインスレッドで実行
                     Behaviour.RunOnUnityThread(() =>
                     {
                         // The arguments are the category, whether the ad was shown, and whether
                         // the reward event fired before the close.
-                        showRewardBasedVideoCallback.Invoke(category, true, isVideoAdRewarded);
-                        showRewardBasedVideoCallback = null;
+                        callback.Invoke(category, true, isVideoAdRewarded);
                     });
                 }
 

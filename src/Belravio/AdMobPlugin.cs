@@ -420,17 +420,18 @@ namespace Belravio
             /// </summary>
             public void LoadAd()
             {
-                jInterstitialAd = new AndroidJavaObject("com.google.android.gms.ads.InterstitialAd", jActivity);
+                // The runnable keeps its own object, so a later load cannot swap it before it runs.
+                var jAd = jInterstitialAd = new AndroidJavaObject("com.google.android.gms.ads.InterstitialAd", jActivity);
                 jActivity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
                 {
                     var jAdListenerImpl = new AndroidJavaObject("jp.co.belravio.unitytemplate.admob.AdListenerImpl", adListener);
-                    jInterstitialAd.Call("setAdListener", jAdListenerImpl);
-                    jInterstitialAd.Call("setAdUnitId", adConfig.AdUnitId);
+                    jAd.Call("setAdListener", jAdListenerImpl);
+                    jAd.Call("setAdUnitId", adConfig.AdUnitId);
                     var adRequestBuilder = new AndroidJavaObject("com.google.android.gms.ads.AdRequest$Builder");
                     foreach (AdMobMediationModule p in admobModule.mediationModuleList)
                         p.RegisterAdNetworkExtras(adRequestBuilder, adConfig);
                     var adRequest = adRequestBuilder.Call<AndroidJavaObject>("build");
-                    jInterstitialAd.Call("loadAd", adRequest);
+                    jAd.Call("loadAd", adRequest);
                 }));
             }
 
@@ -443,13 +444,15 @@ namespace Belravio
             }
 
             /// <summary>
-            /// Calling this before loading has created the object leaves jInterstitialAd null.
+            /// Calling this before loading has created the object leaves jInterstitialAd null. The
+            /// object loaded now is shown, even if a new load starts before the UI thread runs.
             /// </summary>
             public void Show()
             {
+                var jAd = jInterstitialAd;
                 jActivity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
                 {
-                    jInterstitialAd.Call("show");
+                    jAd.Call("show");
                 }));
             }
         }

@@ -53,13 +53,13 @@ namespace Belravio
 
         public void LogError(string name, string error)
         {
-            AppsFlyer.trackEvent("Error", error);
+            AppsFlyer.trackEvent(name, error);
         }
 
         public void LogError(string name, Exception exception)
         {
             // Message and stack trace are joined into one value as "message : trace".
-            AppsFlyer.trackEvent("Error", exception.Message + " : " + exception.StackTrace);
+            AppsFlyer.trackEvent(name, exception.Message + " : " + exception.StackTrace);
         }
 
         public void SetUserProperty(string name, string property)

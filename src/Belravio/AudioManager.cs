@@ -150,9 +150,10 @@ namespace Belravio
             bgmSource.clip = AudioConfig.Instance.BGM.AudioList[(int)bgm];
             bgmSource.Play();
 
-            // FadeIn処理
+            // FadeIn処理: up to the volume set before the fade
+            var volume = GetVolume();
             SetVolume(0);
-            executeingCoroutine = behaviour.StartCoroutine( fadeInBGM( fadeTime , onCompleted) );
+            executeingCoroutine = behaviour.StartCoroutine( fadeInBGM( fadeTime , volume , onCompleted) );
         }
 
         public void StopBGMWithFade( float fadeTime = DefaultFadeTime , System.Action onCompleted = null )
@@ -170,19 +171,19 @@ namespace Belravio
         }
 
         // 設定したFadeInタイムに従ってしだいにもくひょう音量にする
-        IEnumerator fadeInBGM( float fadeTime , System.Action onCompleted = null )
+        IEnumerator fadeInBGM( float fadeTime , float volume , System.Action onCompleted = null )
         {
             var startTime = Time.time;
             while( Time.time < ( startTime + fadeTime ) )
             {
-                // Fraction of the fade elapsed, e.g. 0.5 s into a 1 s fade gives volume 0.5.
+                // Fraction of the fade elapsed, e.g. 0.5 s into a 1 s fade to 1 gives volume 0.5.
                 var f = ( Time.time - startTime ) / fadeTime;
-                SetVolume( f );
+                SetVolume( f * volume );
                 // Volume steps about 30 times a second in real time, while progress is measured in
                 // scaled game time.
                 yield return new WaitForSecondsRealtime( 1.0f / 30 );
             }
-            SetVolume( 1.0f );
+            SetVolume( volume );
             executeingCoroutine = null;
             onCompleted?.Invoke();
         }
@@ -198,10 +199,10 @@ namespace Belravio
                 SetVolume( f );
                 yield return new WaitForSecondsRealtime( 1.0f / 30 );
             }
-            // Volume is left near zero after stopping; the next PlayBGMWithFade or SetVolume
-            // restores it.
+            // Once stopped, the volume is set back, so the next track plays at it.
             currentBGMIndex = -1;
             bgmSource.Stop();
+            SetVolume( startVolume );
             executeingCoroutine = null;
             onCompleted?.Invoke();
         }

@@ -51,13 +51,13 @@ namespace Belravio
 
         public void LogError(string name, string error)
         {
-            LogEvent("Error", new AnalyticsParameter("error", error));
+            LogEvent(name, new AnalyticsParameter("error", error));
         }
 
         public void LogError(string name, Exception exception) 
         {
             // Message and stack trace go in two separate parameters here, not one joined string.
-            LogEvent("Error",
+            LogEvent(name,
                 new AnalyticsParameter("error", exception.Message),
                 new AnalyticsParameter("stacktrace", exception.StackTrace));
         }

@@ -118,10 +118,8 @@ namespace Game {
 
 			int level = StageParams.Level + 1;
 			int stage = StageParams.Stage;
-			// Level is raised here and then overwritten below, so on the lock path StageParams
-			// keeps the out-of-range level.
-			StageParams.Level++;
-			if (StageParams.Level > 100) {
+			// StageParams changes only below, so on the lock path it keeps this level.
+			if (level > 100) {
 				stage++;
 				level = 1;
 				// A locked next stage opens the lock dialog over this scene instead of loading it,

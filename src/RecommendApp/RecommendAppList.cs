@@ -72,6 +72,7 @@ namespace RecommendApp
                         Debug.LogError(e);
                     }
                 }
+                request.Dispose();
 
                 if (isContinuation)
                 {
@@ -107,8 +108,8 @@ namespace RecommendApp
                     continue;
                 }
 
-                // The index selects an entry in Properties.BlockColors; with more shown apps than
-                // colours this lookup goes out of range.
+                // The index selects an entry in Properties.BlockColors, from the first again when
+                // more apps are shown than there are colours.
                 recommendRow.SetRecommendApp(appInfo, blockIndex++);
 
                 // Reparenting without worldPositionStays, so the scale is reset afterwards to undo

@@ -62,9 +62,9 @@ namespace RecommendApp
                 StartCoroutine(loadIconImage(appInfo.icon_url_text));
             }
 
-            // idx must be within Properties.BlockColors; each entry is read as three 0–255
-            // channels, e.g. {255,128,0} gives (1, 0.5, 0).
-            int[] rgb = Properties.BlockColors[idx];
+            // The colours repeat when there are more rows than Properties.BlockColors; each entry
+            // is read as three 0–255 channels, e.g. {255,128,0} gives (1, 0.5, 0).
+            int[] rgb = Properties.BlockColors[idx % Properties.BlockColors.Length];
             // Unlike the text fields, button is used without a null check here.
             button.image.color = new Color(rgb[0] / 255f, rgb[1] / 255f, rgb[2] / 255f);
         }
@@ -99,6 +99,7 @@ namespace RecommendApp
             
                     isContinuation = false;
                 }
+                request.Dispose();
             }
         }
     }

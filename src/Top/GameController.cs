@@ -103,8 +103,8 @@ namespace Top
 
 		void Update()
 		{
-			// Back key: go to the top panel, or quit when already on it.
-			if (Input.GetKeyUp(KeyCode.Escape))
+			// Back key: go to the top panel, or quit when already on it; ignored while a panel slides.
+			if (Input.GetKeyUp(KeyCode.Escape) && !PanelMoving)
 			{
 				if (CurrentPanel != DefaultPanel)
 					moveByPanelNumber(DefaultPanel);

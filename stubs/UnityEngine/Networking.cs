@@ -37,7 +37,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly byte[] data;
         Texture2D tex;
@@ -55,6 +55,7 @@ namespace UnityEngine
         public Texture2D texture => tex ?? (tex = WebFiles.ToTexture(data, url));
         public Texture2D textureNonReadable => texture;
         public override bool keepWaiting => !isDone;
+        public void Dispose() { }   // nothing native to free here
     }
 }
 
@@ -80,7 +81,7 @@ namespace UnityEngine.Networking
 
     public sealed class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         public UnityWebRequest(string url) { this.url = url; }
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri) { downloadHandler = new DownloadHandlerBuffer() };
@@ -103,5 +104,8 @@ namespace UnityEngine.Networking
             op.Finish();
             return op;
         }
+
+        // Releases the download handler with the request, as Unity does by default
+        public void Dispose() => downloadHandler = null;
     }
 }

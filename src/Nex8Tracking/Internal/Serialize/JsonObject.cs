@@ -53,9 +53,15 @@ namespace Nex8Tracking.Internal.Serialize
 				builder.Append("\"" + keyValue.Key + "\"");
 				builder.Append(": ");
 				object value = keyValue.Value;
-				// Only int, float and double are written unquoted. Invariant culture keeps 1.5 as
-				// "1.5" on devices whose locale uses a decimal comma.
-				if (IsNumericValue(value))
+				// Numbers are written unquoted. Invariant culture keeps 1.5 as "1.5" on devices
+				// whose locale uses a decimal comma.
+				if (value == null)
+				{
+					builder.Append("null");
+				} else if (value is bool)
+				{
+					builder.Append((bool)value ? "true" : "false");
+				} else if (IsNumericValue(value))
 				{
 					builder.Append(((IFormattable)value).ToString(null, CultureInfo.InvariantCulture));
 				} else if (value is string)
@@ -63,7 +69,9 @@ namespace Nex8Tracking.Internal.Serialize
 					builder.Append("\"" + EscapeString((string)value) + "\"");
 				} else if (value is IJsonSerializer)
 				{
-					builder.Append(((IJsonSerializer)value).ToJsonString());
+					// A nested empty object or array still needs its brackets.
+					string json = ((IJsonSerializer)value).ToJsonString();
+					builder.Append(json.Length > 0 ? json : (value is JsonObjectArray ? "[]" : "{}"));
 				}
 				builder.Append(",");
 			}
@@ -80,7 +88,7 @@ namespace Nex8Tracking.Internal.Serialize
 		/// <returns>true: 数値, false: 数値でない</returns>
 		private static bool IsNumericValue(object value)
 		{
-			return (value is int || value is float || value is double);
+			return (value is int || value is long || value is float || value is double);
 		}
 
 		/// <summary>
