@@ -11,10 +11,10 @@ using UnityEngine.UI;
 using Xunit;
 using PlayerPrefs = PreviewLabs.PlayerPrefs;
 
-// Jobs 16-20 of design.md: the Belravio managers, Nex8 tracking, the A/B pattern, stage data versions, locale.
+// The Belravio managers, Nex8 tracking, the A/B pattern, stage data versions, locale.
 public class LibraryJobTests : GameTest
 {
-    // 16: BGM starts once per track (ChangeBGM restarts it), SE plays as a one-shot; fades keep the volume.
+    // BGM starts once per track (ChangeBGM restarts it), SE plays as a one-shot; fades keep the volume.
     [Fact]
     public void AudioManager_PlaysBgmOnceAndSe()
     {
@@ -38,7 +38,7 @@ public class LibraryJobTests : GameTest
         Assert.Equal(0.5f, AudioManager.Instance.GetVolume());
     }
 
-    // 16: disabled banner and interstitial show nothing (the banner is hidden at once) until enabled again.
+    // Disabled banner and interstitial show nothing (the banner is hidden at once) until enabled again.
     [Fact]
     public void AdManager_DisableThenEnableAds()
     {
@@ -60,7 +60,7 @@ public class LibraryJobTests : GameTest
         Assert.Equal(new[] { false, true }, results);
     }
 
-    // 16: a game event reaches Firebase's Java logEvent with its Bundle; remote config answers the defaults.
+    // A game event reaches Firebase's Java logEvent with its Bundle; remote config answers the defaults.
     [Fact]
     public void Analytics_ReachJava_And_RemoteConfigDefaults()
     {
@@ -76,7 +76,7 @@ public class LibraryJobTests : GameTest
         Assert.Equal("[5,100]", config.GetString("review_dialog_stages"));
     }
 
-    // 16: the device has no app to share with, so a post reports NoIntentApp; its callback object goes away.
+    // The device has no app to share with, so a post reports NoIntentApp; its callback object goes away.
     [Fact]
     public void SnsPost_ReportsItsResult()
     {
@@ -88,7 +88,7 @@ public class LibraryJobTests : GameTest
         Assert.Null(Find("BelravioSNSCallBack"));
     }
 
-    // 16: pause / resume / quit reach every registered manager and module, the game's and a probe of each kind.
+    // Pause / resume / quit reach every registered manager and module, the game's and a probe of each kind.
     [Fact]
     public void ManagersBehaviour_PauseResumeQuit_ReachManagersAndModules()
     {
@@ -124,7 +124,7 @@ public class LibraryJobTests : GameTest
         public void OnQuit() => Probe.Calls.Add("module quit");
     }
 
-    // 17: items, orders and members become JSON handed to the platform layer (logged by the non-iOS Stub).
+    // Items, orders and members become JSON handed to the platform layer (logged by the non-iOS Stub).
     [Fact]
     public void Nex8Tracker_HandsJsonToPlatform()
     {
@@ -138,7 +138,7 @@ public class LibraryJobTests : GameTest
         Assert.True(Logged("[log] RegisteredMember: {'sx': 2,'gn': 30,'oc': null,'pf': '','ac': 'p1'}".Replace('\'', '"')));
     }
 
-    // 18: a failed download keeps Default and saves nothing; the remote JSON (type 2 at ratio 0, type 3 at
+    // A failed download keeps Default and saves nothing; the remote JSON (type 2 at ratio 0, type 3 at
     // ratio 1: stubs/web/storage.example/ab-test/fits/android.json) picks NoAds10 and saves it; a saved
     // pattern is reused without a download.
     [Fact]
@@ -171,7 +171,7 @@ public class LibraryJobTests : GameTest
         return ABTestManager.Pattern;
     }
 
-    // 19: the first start stores all 18 stage tables; stage-1 clears saved before it mean the _v1 set ("1").
+    // The first start stores all 18 stage tables; stage-1 clears saved before it mean the _v1 set ("1").
     [Theory]
     [InlineData(false, "2")]
     [InlineData(true, "1")]
@@ -189,7 +189,7 @@ public class LibraryJobTests : GameTest
             Assert.Equal(100, DataSerializer.GetData<Dictionary<string, StageData>>("stagedata_" + stage).Count);
     }
 
-    // 20: BLOCKS_LANG picks the language; unknown codes fall back to English, zh-TW is traditional (tw).
+    // BLOCKS_LANG picks the language; unknown codes fall back to English, zh-TW is traditional (tw).
     [Theory]
     [InlineData("ja", Locale.Lang.Ja, "広告を削除")]
     [InlineData("zh-TW", Locale.Lang.Tw, "Remove ads")]

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 6-7 of design.md: StageSelect, playing a level to its clear.
+// StageSelect, playing a level to its clear.
 public class PlayJobTests : GameTest
 {
     static string Text(string name) => Find(name).GetComponent<Text>().text;

@@ -13,7 +13,7 @@ using UnityEngine.UI;
 using Xunit;
 using PlayerPrefs = PreviewLabs.PlayerPrefs;
 
-// The rules the jobs rest on (issue 9): progress, pieces on the frame, layout, hints, ads, purchases,
+// The rules the jobs rest on: progress, pieces on the frame, layout, hints, ads, purchases,
 // remote lists, tracking JSON, locale.
 public class RuleTests : GameTest
 {

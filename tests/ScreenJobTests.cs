@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 using PlayerPrefs = PreviewLabs.PlayerPrefs;
 
-// Jobs 8-15 of design.md share these: a save to start from, a level to be in, a clear to reach.
+// The screen tests share these: a save to start from, a level to be in, a clear to reach.
 public abstract class ScreenServiceTest : GameTest
 {
     // Boots the game on a save holding these PlayerPrefs values (bool or int).
@@ -27,7 +27,7 @@ public abstract class ScreenServiceTest : GameTest
 
 public class ScreenJobTests : ScreenServiceTest
 {
-    // Job 8: free hints until hint_interval (9), then HintConfirm: Cancel resumes, OK shows a rewarded video and the hint.
+    // Free hints until hint_interval (9), then HintConfirm: Cancel resumes, OK shows a rewarded video and the hint.
     [Fact]
     public void HintsAreFreeUntilTheIntervalThenCostARewardedVideo()
     {
@@ -46,7 +46,7 @@ public class ScreenJobTests : ScreenServiceTest
         Assert.Equal("1", Find("Button_Hint").transform.Find("Text").GetComponent<Text>().text);
     }
 
-    // Job 9: Escape pauses, Play resumes (Escape pauses again), Select stage leaves with an ad and the exit event.
+    // Escape pauses, Play resumes (Escape pauses again), Select stage leaves with an ad and the exit event.
     [Fact]
     public void PauseResumesAndLeavesToStageSelect()
     {
@@ -65,7 +65,7 @@ public class ScreenJobTests : ScreenServiceTest
         Assert.True(Logged("logEvent(\"exit_stage\", Bundle{version=\"2\", stage=\"01-001\""));
     }
 
-    // Job 10: Next goes to the next level twice, Home to Top; the third counted interstitial brings the RemoveAdDialog.
+    // Next goes to the next level twice, Home to Top; the third counted interstitial brings the RemoveAdDialog.
     [Fact]
     public void ClearScreenNextHomeAndRemoveAdDialog()
     {
@@ -85,7 +85,7 @@ public class ScreenJobTests : ScreenServiceTest
         Assert.NotNull(Find("RemoveAdDialog"));
     }
 
-    // Job 10: after a stage's last level Next opens the next stage, or its StageLock naming this stage.
+    // After a stage's last level Next opens the next stage, or its StageLock naming this stage.
     [Theory]
     [InlineData(true)]
     [InlineData(false)]

@@ -7,7 +7,7 @@ using PlayerPrefs = PreviewLabs.PlayerPrefs;
 
 public class ServiceJobTests : ScreenServiceTest
 {
-    // Job 11: with no paying store the purchase alerts; a paying store removes the ads and greys the button.
+    // With no paying store the purchase alerts; a paying store removes the ads and greys the button.
     [Fact]
     public void RemoveAdsFailsUnpaidAndWorksOncePaid()
     {
@@ -26,7 +26,7 @@ public class ServiceJobTests : ScreenServiceTest
         Assert.False(Logged("[ad] interstitial"));
     }
 
-    // Job 12: a clear reports score and achievement; Top's buttons show the boards.
+    // A clear reports score and achievement; Top's buttons show the boards.
     [Fact]
     public void RankingAndAchievementsShowWhatClearsReported()
     {
@@ -42,7 +42,7 @@ public class ServiceJobTests : ScreenServiceTest
         Assert.True(Logged("[social] achievements: ACHIEVEMENT_ID_EMERALD_1 100%"));
     }
 
-    // Job 13: Contact and Review open their URLs; the Message dialog's Review / Close run its callback, Review is remembered.
+    // Contact and Review open their URLs; the Message dialog's Review / Close run its callback, Review is remembered.
     [Theory]
     [InlineData("Review")]
     [InlineData("Close")]
@@ -59,7 +59,7 @@ public class ServiceJobTests : ScreenServiceTest
         Assert.True(Logged("[url] https://www.example.com/contact/en"));
     }
 
-    // Job 14: one coloured row with its icon per app but this one (colours repeat); a tap opens its store page; Close goes back to Top.
+    // One coloured row with its icon per app but this one (colours repeat); a tap opens its store page; Close goes back to Top.
     [Fact]
     public void RecommendedAppsListOpenAndClose()
     {
@@ -77,7 +77,7 @@ public class ServiceJobTests : ScreenServiceTest
         Assert.NotNull(Find("Canvas_Main"));
     }
 
-    // Job 14: AppButton shows one app with its downloaded icon and opens its store URL.
+    // AppButton shows one app with its downloaded icon and opens its store URL.
     [Fact]
     public void AppButtonShowsOneAppAndOpensItsStore()
     {
@@ -95,7 +95,7 @@ public class ServiceJobTests : ScreenServiceTest
         Assert.True(Logged("[url] https://play.google.com/store/apps/details?id=com.example.tiles"));
     }
 
-    // Job 15: the debug menu stays hidden; the 900 unlock set clears stages 1-9, the data clear wipes them.
+    // The debug menu stays hidden; the 900 unlock set clears stages 1-9, the data clear wipes them.
     [Fact]
     public void DebugMenuHiddenUnlockSetAndDataClear()
     {

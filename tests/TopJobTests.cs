@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1-5 of design.md: start, Top, its panels, sound, stage choice.
+// Start, Top, its panels, sound, stage choice.
 public class TopJobTests : GameTest
 {
     static string Text(string name) => Find(name).GetComponent<Text>().text;
