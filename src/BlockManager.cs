@@ -243,15 +243,15 @@ public class BlockManager
       foreach (var blockG in blockList[i])
       {
         float x = startX + blockG.Cols * 0.5f;
-        float y2 = y;
+        float pieceY = y;
         // A piece whose row-count parity differs from the tallest piece in its row is moved half a
         // cell away from the centre (Sign(y)), so its cells line up with the grid while it stays
         // at that edge.
         if (rowMaxRows % 2 != blockG.Rows % 2)
         {
-          y2 = y + 0.5f * Mathf.Sign(y);
+          pieceY = y + 0.5f * Mathf.Sign(y);
         }
-        blockG.transform.position = new Vector2(x, y2);
+        blockG.transform.position = new Vector2(x, pieceY);
         // The shadow copy is kept at the same place as its piece.
         blockG.ShadowBlock.transform.position = blockG.transform.position;
         blockG.SetfillStageCellList();
@@ -282,7 +282,7 @@ public class BlockManager
           var x = (col * blockRenderer.bounds.size.x) + startX;
           // Row 0 is the top of the data, so the row index is flipped to make y grow upward.
           var y = ((blockRows - row - 1) * blockRenderer.bounds.size.y) + startY;
-          var block = UnityEngine.Object.Instantiate(blockPrefab, new Vector2(x, y), Quaternion.identity) as GameObject;
+          var block = UnityEngine.Object.Instantiate(blockPrefab, new Vector2(x, y), Quaternion.identity);
           block.name = "BlockPiece";
           if (!disableMouseListener)
           {
@@ -314,8 +314,8 @@ public class BlockManager
     if (!disableMouseListener)
     {
       var groupScript = groupObj.AddComponent(typeof(Game.BlockGroup)) as Game.BlockGroup;
-      var blockMaxSize = new Vector2(blockRenderer.bounds.size.x, blockRenderer.bounds.size.y);
-      groupScript.SetStageData(blockData, blockMaxSize);
+      var pieceSize = new Vector2(blockRenderer.bounds.size.x, blockRenderer.bounds.size.y);
+      groupScript.SetStageData(blockData, pieceSize);
     }
     return groupObj;
   }
@@ -335,7 +335,7 @@ public class BlockManager
       // The bottom edge sprite hangs just below the cell, one half of each height down, and only
       // where no filled cell lies below.
       var y = (blockRenderer.bounds.size.y * -0.5f) + (bottomRenderer.bounds.size.y * -0.5f);
-      var bottom = UnityEngine.Object.Instantiate(bottomPrefab, new Vector3(0, y, -1f), Quaternion.identity) as GameObject;
+      var bottom = UnityEngine.Object.Instantiate(bottomPrefab, new Vector3(0, y, -1f), Quaternion.identity);
       bottom.name = "BlockBottom";
       bottom.GetComponent<SpriteRenderer>().color = color;
       bottom.transform.SetParent(block.transform, false);
@@ -345,7 +345,7 @@ public class BlockManager
     if (!isTopBlock(blockData, r, c))
     {
       var y = (blockRenderer.bounds.size.y * 0.5f) - (shadowRenderer.bounds.size.y * 0.5f);
-      var shadow1 = UnityEngine.Object.Instantiate(shadowPrefab, new Vector3(0, y, -1f), Quaternion.identity) as GameObject;
+      var shadow1 = UnityEngine.Object.Instantiate(shadowPrefab, new Vector3(0, y, -1f), Quaternion.identity);
       shadow1.name = "Shadow1";
       shadow1.GetComponent<SpriteRenderer>().color = color;
       shadow1.transform.SetParent(block.transform, false);
@@ -365,7 +365,7 @@ public class BlockManager
       // Rotated 90 degrees, so its y size becomes its width along x; it marks the joint with a
       // filled cell to the left.
       var x = (blockRenderer.bounds.size.x * -0.5f) + (shadowRenderer.bounds.size.y * 0.5f);
-      var shadow2 = UnityEngine.Object.Instantiate(shadowPrefab, new Vector3(x, 0, -1), Quaternion.identity) as GameObject;
+      var shadow2 = UnityEngine.Object.Instantiate(shadowPrefab, new Vector3(x, 0, -1), Quaternion.identity);
       shadow2.name = "Shadow2";
       shadow2.GetComponent<SpriteRenderer>().color = color;
       shadow2.transform.Rotate(new Vector3(0, 0, 90f));
@@ -373,9 +373,9 @@ public class BlockManager
     }
   }
 
-  private static GameObject addBlockShadow(Game.BlockGroup blockObj)
+  private static GameObject addBlockShadow(Game.BlockGroup blockGroup)
   {
-    var shadow = UnityEngine.Object.Instantiate(blockObj.gameObject, blockObj.transform.position, Quaternion.identity) as GameObject;
+    var shadow = UnityEngine.Object.Instantiate(blockGroup.gameObject, blockGroup.transform.position, Quaternion.identity);
     // Bottom edges are hidden in the shadow copy. Every sprite is made half transparent, whatever
     // alpha it had before.
     var bottoms = shadow.GetComponentsInChildren<Transform>(true).Where(t => t.gameObject.name == "BlockBottom");

@@ -5,10 +5,10 @@ public class DebugMenu : MonoBehaviour {
     /// Static, so the choice persists across scene loads. Newly loaded menus hide themselves in
     /// Start.
     /// </summary>
-    private static bool debugMenu = true;
+    private static bool showDebugMenu = true;
     // Use this for initialization
     void Start () {
-        if (debugMenu == false)
+        if (showDebugMenu == false)
         {
             this.gameObject.SetActive(false);
         }
@@ -16,7 +16,7 @@ public class DebugMenu : MonoBehaviour {
 
     public static void SetDebugMenu(bool show)
     {
-        debugMenu = show;
+        showDebugMenu = show;
         // FindGameObjectsWithTag returns only active objects, so already hidden menus are not
         // found here.
         GameObject[] debug_menus = GameObject.FindGameObjectsWithTag("DebugMenu");

@@ -12,16 +12,16 @@ public class MessageController : MonoBehaviour
 
     void Start()
     {
-        GameObject obj = GameObject.Find("Text_Message");
+        GameObject messageText = GameObject.Find("Text_Message");
         // The label key is written into the Text first so the later ReplaceText localizes it in
         // place.
-        obj.GetComponent<Text>().text = TextLabel;
+        messageText.GetComponent<Text>().text = TextLabel;
 
         // The review message gets a higher text position than other messages.
         if (TextLabel == "versionup_review_message") {
-            obj.GetComponent<RectTransform>().anchoredPosition = new Vector2(0.0f, 60.0f);
+            messageText.GetComponent<RectTransform>().anchoredPosition = new Vector2(0.0f, 60.0f);
         } else {
-            obj.GetComponent<RectTransform>().anchoredPosition = new Vector2(0.0f, 40.0f);
+            messageText.GetComponent<RectTransform>().anchoredPosition = new Vector2(0.0f, 40.0f);
         }
 
         // localize

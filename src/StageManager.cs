@@ -43,19 +43,19 @@ public class StageManager
         int cols = stageData.BlockFrame.GetLength(1);
 
         // 左下のフレーム中心の位置。枠が偶数だと中途半端に配置される
-        float top  = size.x * cols * -0.5f;
-        float left = size.y * rows * -0.5f;
-        Vector2 pos = new Vector2(top, left);
+        float left = size.x * cols * -0.5f;
+        float bottom = size.y * rows * -0.5f;
+        Vector2 pos = new Vector2(left, bottom);
 
         // 枠の生成
         for (int i = 0; i < rows + 1; i++) {
             for (int j = 0; j < cols + 1; j++) {
 
                 // フレームの作成
-                GameObject obj = createFramePiece(stageData, i, j, pos, size);
-                if (obj != null) {
-                    obj.name = "FramePiece";
-                    obj.transform.SetParent(stageObj.transform);
+                GameObject framePiece = createFramePiece(stageData, i, j, pos, size);
+                if (framePiece != null) {
+                    framePiece.name = "FramePiece";
+                    framePiece.transform.SetParent(stageObj.transform);
                 }
             }
         }
@@ -85,11 +85,11 @@ public class StageManager
 
         if (!framePrefabDict.ContainsKey(key)) { return null; }
         
-        GameObject obj = framePrefabDict[key];
+        GameObject prefab = framePrefabDict[key];
         float x = c * size.x + offset.x;
         // Rows count downward while y grows upward, so row 0 is placed highest.
         float y = stageData.BlockFrame.GetLength(0) * size.y - r * size.y + offset.y;
-        return UnityEngine.Object.Instantiate(obj, new Vector2(x, y), Quaternion.identity);
+        return UnityEngine.Object.Instantiate(prefab, new Vector2(x, y), Quaternion.identity);
     }
 
     // 座標rcの有無を判定

@@ -27,8 +27,8 @@ namespace Dialog
             // The localized Message2 text is a format template; {0} receives the color name of the
             // previous stage (Stage - 1), the one that has to be cleared.
             string tmpl = msg2.text;
-            string color = Properties.ToStageColorName(Stage - 1);
-            tmpl = string.Format(tmpl, color);
+            string colorName = Properties.ToStageColorName(Stage - 1);
+            tmpl = string.Format(tmpl, colorName);
             msg2.text = tmpl;
         }
 

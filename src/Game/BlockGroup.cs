@@ -129,13 +129,13 @@ namespace Game
             Vector3 prevShadowBlockPosition = ShadowBlock.transform.position;
 
             // ブロックを当ててシャドウブロックの挙動（後述 FitBlockShadow）
-            Vector2 vec2 = FitBlockShadow(pos);
+            Vector2 shadowPosition = FitBlockShadow(pos);
 
 			// シャドウブロックを配置可能か
 			if (IsNotOverlapBlock()) {
 				ShadowBlock.SetActive(true);
                 // フレーム内にない場合、配置可能なら埋めるセルは無い
-                if (!InStage(vec2)) {
+                if (!InStage(shadowPosition)) {
                     fillStageCellList.Clear();
                 }
 			}
@@ -190,10 +190,10 @@ namespace Game
 		}
 		
 		// ブロックの配置予測
-		Vector2 FitBlockShadow(Vector3 vec3)
+		Vector2 FitBlockShadow(Vector3 position)
 		{
-            float x = vec3.x;
-            float y = vec3.y;
+            float x = position.x;
+            float y = position.y;
 
             // 次の配置に来られるとき、ドラッグ中のpos位置になるように調整
             if (Rows % 2 != BlockManager.StageData.BlockFrame.GetLength(0) % 2) {
@@ -214,9 +214,9 @@ namespace Game
 		}
 
 		//ステージの中にある時のみシャドウ表示
-		bool InStage(Vector2 vec2)
+		bool InStage(Vector2 position)
 		{
-            Rect shadowRect = Utils.GetRect(vec2, Size);
+            Rect shadowRect = Utils.GetRect(position, Size);
             Rect stageRect = Utils.GetRect(stageFrame.transform.position, stageFrameScript.Size);
 
             if (!stageRect.Overlaps(shadowRect)) {
@@ -235,7 +235,7 @@ namespace Game
 
 		bool CheckCatchBlock(Vector3 pos)
 		{
-            var pieces = base.gameObject.GetComponentsInChildren<Transform>().Where(tr => tr.gameObject.name == "BlockPiece"); 
+            var pieces = gameObject.GetComponentsInChildren<Transform>().Where(tr => tr.gameObject.name == "BlockPiece"); 
 			foreach (Transform piece in pieces) {
                 Rect rect = Utils.GetRect(piece.position, PieceSize);
 				if (rect.Contains(pos)) {

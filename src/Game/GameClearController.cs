@@ -49,12 +49,11 @@ namespace Game {
 			var rightBars = GameObject.Find("Right_Bars");
 			var leftBars = GameObject.Find("Left_Bars");
 
-			var barImage = Utils.GetPrefabWithCache("Prefabs/Game/Clear/Image_Bar");
 			Vector2 barSizeDelta = new Vector2(width, height);
 			for (int i = 0; i < 9; ++i) {
-				var go = Instantiate(barImage, Vector2.zero, Quaternion.identity) as GameObject;
+				var go = Instantiate(barPrefab, Vector2.zero, Quaternion.identity);
 				var image = go.GetComponent<Image>();
-				image.color = Utils.GetColor((i + 1));
+				image.color = Utils.GetColor(i + 1);
 				go.name = "Image_Bar" + "_" + i;
 				go.GetComponent<RectTransform>().sizeDelta = barSizeDelta;
 				// Even bars start off the left edge and odd ones, flipped, off the right, so they
@@ -107,7 +106,7 @@ namespace Game {
 					break;
 				}
 			}
-			PreviewLabs.PlayerPrefs.SetLong("clear_interstitial_count", (long)(clearCount + 1L));
+			PreviewLabs.PlayerPrefs.SetLong("clear_interstitial_count", clearCount + 1L);
 			PreviewLabs.PlayerPrefs.Save();
 		}
 

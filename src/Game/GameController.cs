@@ -112,11 +112,11 @@ namespace Game {
 
 			// Hints reveal blocks in order, 1-based, matching the Block_n names and BlockFrame
 			// ids.
-			int incrementHint = hintCount + 1;
-			var hintPosition = getHintBlockPosition(incrementHint);
-			var pieceColor = GameObject.Find("Block_" + incrementHint).transform.Find("BlockPiece").GetComponent<SpriteRenderer>().color;
-			var hintBlock = BlockManager.CreatePiece(stageData.BlockList[incrementHint - 1], pieceColor, true, stageData, false);
-			hintBlock.name = "HintBlock_" + incrementHint;
+			int hintBlockNumber = hintCount + 1;
+			var hintPosition = getHintBlockPosition(hintBlockNumber);
+			var pieceColor = GameObject.Find("Block_" + hintBlockNumber).transform.Find("BlockPiece").GetComponent<SpriteRenderer>().color;
+			var hintBlock = BlockManager.CreatePiece(stageData.BlockList[hintBlockNumber - 1], pieceColor, true, stageData, false);
+			hintBlock.name = "HintBlock_" + hintBlockNumber;
 			hintBlock.transform.position = hintPosition;
 			hintBlock.transform.SetParent(GameObject.Find("BlockGroups").transform, false);
 			foreach (Transform piece in hintBlock.transform) {
@@ -247,11 +247,11 @@ namespace Game {
 		public void Debug_ShowHint() {
 			Belravio.AudioManager.Instance.PlaySE(Belravio.Audio.SE.se_hint);
 
-			int incrementHint = hintCount + 1;
-			var hintPosition = getHintBlockPosition(incrementHint);
-			var pieceColor = GameObject.Find("Block_" + incrementHint).transform.Find("BlockPiece").GetComponent<SpriteRenderer>().color;
-			var hintBlock = BlockManager.CreatePiece(stageData.BlockList[incrementHint - 1], pieceColor, true, stageData, false);
-			hintBlock.name = "HintBlock_" + incrementHint;
+			int hintBlockNumber = hintCount + 1;
+			var hintPosition = getHintBlockPosition(hintBlockNumber);
+			var pieceColor = GameObject.Find("Block_" + hintBlockNumber).transform.Find("BlockPiece").GetComponent<SpriteRenderer>().color;
+			var hintBlock = BlockManager.CreatePiece(stageData.BlockList[hintBlockNumber - 1], pieceColor, true, stageData, false);
+			hintBlock.name = "HintBlock_" + hintBlockNumber;
 			hintBlock.transform.position = hintPosition;
 			hintBlock.transform.SetParent(GameObject.Find("BlockGroups").transform, false);
 			foreach (Transform piece in hintBlock.transform) {

@@ -99,7 +99,7 @@ namespace RecommendApp
                 if (appInfo.id == excludeAppId)
                     continue;
 
-                GameObject row = Instantiate(recommendAppRowPrefab) as GameObject;
+                GameObject row = Instantiate(recommendAppRowPrefab);
                 RecommendAppRow recommendRow = row.GetComponent<RecommendAppRow>();
 
                 if (recommendRow == null)

@@ -18,11 +18,11 @@ namespace StageSelect
 
 			stage = StageParams.Stage;
 
-            string cname = Properties.ToStageColorName(stage);
+            string stageColorName = Properties.ToStageColorName(stage);
 
             // Assumes the scene has objects with these exact names; a missing one throws here.
             GameObject.Find("Image_Header").GetComponent<Image>().color = Utils.GetColor(stage);
-            GameObject.Find("Text_Stage").GetComponent<Text>().text = cname;
+            GameObject.Find("Text_Stage").GetComponent<Text>().text = stageColorName;
 
             // Both read the stage field, which must be set first.
             initStarCount();

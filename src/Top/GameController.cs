@@ -29,7 +29,7 @@ namespace Top
 		private GameObject buttonLeft;
 		private GameObject buttonRight;
 		private const float blockInterval = 2.5f;
-		private int rowNum;
+		private int rowParity;
 
 		/// <summary>
 		/// Static, so it survives scene reloads and the start BGM plays only on the first load of
@@ -160,7 +160,7 @@ namespace Top
 				if (!Properties.IsUnLockedStage(no)) break;   // 連番前提
 				// Example: no = 4 gives ceil(4/3) + 2 = 4. With nothing unlocked, the panel stays
 				// at 3, the first tier.
-				panelNumber = Mathf.CeilToInt((float)no / 3) + 2;
+				panelNumber = Mathf.CeilToInt((float)no / 3) + DefaultPanel;
 			}
 			moveByPanelNumber(panelNumber);
 		}
@@ -281,27 +281,27 @@ namespace Top
 			{
 				// Stage 0 means none chosen. Stage 5 gives ceil(5/3) + 2 = 4, so the player
 				// returns to that tier without animation.
-				var panelNumber = Mathf.CeilToInt((float)StageParams.Stage / 3) + 2;
+				var panelNumber = Mathf.CeilToInt((float)StageParams.Stage / 3) + DefaultPanel;
 				moveByPanelNumber(panelNumber, true);
 			}
 		}
 
 		private void createBlocks(float eapsedTime = 0) {
-			// Example: rectSize.y = 10 gives ceil(4) + 1 = 5 rows, r = 0..4. rowNum 0 fills rows 1
-			// and 3, and rowNum 1 fills rows 0, 2 and 4.
-			var cellCount = Mathf.CeilToInt(rectSize.y / blockInterval) + 1;
+			// Example: rectSize.y = 10 gives ceil(4) + 1 = 5 rows, r = 0..4. rowParity 0 fills rows 1
+			// and 3, and rowParity 1 fills rows 0, 2 and 4.
+			var rowCount = Mathf.CeilToInt(rectSize.y / blockInterval) + 1;
 
 			var colorList = Utils.GetColorList(9, isShuffle: true);
-			for (var r = 0; r < cellCount; r++)
+			for (var r = 0; r < rowCount; r++)
 			{
-				if (rowNum == 0 && r % 2 == 0) continue;
-				if (rowNum == 1 && r % 2 != 0) continue;
+				if (rowParity == 0 && r % 2 == 0) continue;
+				if (rowParity == 1 && r % 2 != 0) continue;
 
 				var color = colorList[Random.Range(0, colorList.Count)];
 				createRandomBlock(color, r, eapsedTime);
 			}
 			// Toggles between 0 and 1 so successive waves stagger.
-			rowNum = Mathf.Abs(rowNum - 1);
+			rowParity = Mathf.Abs(rowParity - 1);
 		}
 
 		private void createRandomBlock(Color color, int r, float eapsedTime) {
@@ -311,16 +311,16 @@ namespace Top
 						var prefab = Utils.GetPrefabWithCache(typeName);
 
 			// 特に意味のないオブジェクト階層のラッパー
-			var blockGroup = Object.Instantiate(prefab) as GameObject;
+			var blockGroup = Object.Instantiate(prefab);
 			blockGroup.name = "Block";
 
 						blockGroup.GetComponent<SpriteRenderer>().color = color;
 						// Scale is 0.3 to 0.6. The tween duration equals distance, so larger
 						// blocks cross faster.
-						var s1 = Random.Range(3, 7) * 0.1f;;
+						var scale = Random.Range(3, 7) * 0.1f;
 
 						// 移動距離
-						var distance = (1 - s1) * rectSize.x * 4;
+						var distance = (1 - scale) * rectSize.x * 4;
 						var from = rectSize.x * 0.5f + 2;
 						// The vertical jitter is -1.0 to +0.9 units.
 						var y = rectSize.y * -0.5f + blockInterval * r + Random.Range(-10, 10) * 0.1f;
@@ -335,9 +335,9 @@ namespace Top
 							distance -= eapsedTime;
 						}
 
-						blockGroup.transform.localScale = new Vector3(s1, s1, 0);
+						blockGroup.transform.localScale = new Vector3(scale, scale, 0);
 			// Larger blocks get a more negative z: -3 to -6.
-			blockGroup.transform.position = new Vector3(from, y, Mathf.RoundToInt(s1 * -10));
+			blockGroup.transform.position = new Vector3(from, y, Mathf.RoundToInt(scale * -10));
 
 			float randomAngle = Random.Range(0, 4) * 90;
 			blockGroup.transform.Rotate(new Vector3(0, 0, randomAngle));
@@ -378,12 +378,12 @@ namespace Top
                 var button = GameObject.Find(btName);
 
                 var resIcon = Utils.GetPrefabWithCache($"Prefabs/Top/{iconName}");
-                var icon = Object.Instantiate(resIcon, resIcon.transform.position, Quaternion.identity) as GameObject;
+                var icon = Object.Instantiate(resIcon, resIcon.transform.position, Quaternion.identity);
                 icon.name = iconName;
                 icon.transform.SetParent(button.transform, false);
 
                 // 子オブジェクト追加
-                var countObj = Object.Instantiate(button_text_count, button_text_count.transform.position, Quaternion.identity) as GameObject;
+                var countObj = Object.Instantiate(button_text_count, button_text_count.transform.position, Quaternion.identity);
                 // Example: 7 clears shows "007/100".
                 countObj.GetComponent<Text>().text = string.Format("{0}/{1}", clearCount.ToString().PadLeft(3, '0'), 100);
                 countObj.transform.SetParent(button.transform, false);
@@ -547,10 +547,10 @@ namespace Top
 				SceneManager.LoadScene("Message", LoadSceneMode.Additive);
 			}
 
-			var unlockPanelType = PlayerPrefs.GetInt("notification.unlock.panel", 0);
+			var unlockedPanel = PlayerPrefs.GetInt("notification.unlock.panel", 0);
 			// Runs after initPanels, so CurrentPanel is the restored panel. The pulse runs only if
 			// the unlocked panel lies to its right.
-			if (unlockPanelType > 0 && unlockPanelType > CurrentPanel)
+			if (unlockedPanel > 0 && unlockedPanel > CurrentPanel)
 				LeanTween.scale(buttonRight, new Vector3(1.5f, 1.5f, 0), 0.4f).setLoopType(LeanTweenType.pingPong);
 		}
 

@@ -23,10 +23,10 @@ namespace Top
 		void Start() {
 			gameController = GameObject.Find("Scripts").GetComponent<GameController>();
 			mainPanelTr = GameObject.Find("Panel_Main").GetComponent<RectTransform>();
-			var c = GetComponent<BoxCollider2D>();
+			var boxCollider = GetComponent<BoxCollider2D>();
 			// Same doubling as rectSize in GameController, so the collider covers the view only
 			// with the camera centred on the origin.
-			size = c.size = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0)) * 2;
+			size = boxCollider.size = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0)) * 2;
 		}
 
 		void OnMouseUp()
