@@ -162,17 +162,17 @@ public class GameCenter
             achvList.Add(achv);
 
         } else if (count == 50) {
-            Achievements achv1 = getEnumValue(stage, count);
-            achvList.Add(achv1);
+            Achievements achv = getEnumValue(stage, count);
+            achvList.Add(achv);
 
         } else if (count == 100) {
-            Achievements achv1 = getEnumValue(stage, count);
-            achvList.Add(achv1);
+            Achievements achv = getEnumValue(stage, count);
+            achvList.Add(achv);
 
             // The category reward is checked only at the moment this stage reaches 100.
-            Achievements achv2 = getLevelCategoryAchievement(stage);
-            if (achv2 != Achievements.None) {
-                achvList.Add(achv2);
+            Achievements categoryAchv = getLevelCategoryAchievement(stage);
+            if (categoryAchv != Achievements.None) {
+                achvList.Add(categoryAchv);
             }
         }
 
@@ -264,9 +264,9 @@ public class GameCenter
         foreach (Achievements achievement in achievementList) {
             // The indexer throws if an achievement has no entry; the null check only skips entries
             // mapped to null.
-            string achv = GameCenterConfig.achievementIds[achievement];
-            if (achv != null) {
-                ReportAchivement(achv);
+            string achievementId = GameCenterConfig.achievementIds[achievement];
+            if (achievementId != null) {
+                ReportAchivement(achievementId);
             }
         }
     }

@@ -51,16 +51,16 @@ public class StageDataContainer
 
         for (int stage = 1; stage <= 18; stage++)
         {
-            string version = string.Empty;
+            string versionSuffix = string.Empty;
             
             if (isV1)
             {
-                version = "_v1";
+                versionSuffix = "_v1";
             }
 
             // Types are found by name, e.g. stage 3 with old progress resolves
             // "StageData_Stage3_v1".
-            System.Reflection.FieldInfo info = System.Type.GetType("StageData_Stage" + stage + version).GetField("StageDataDict");
+            System.Reflection.FieldInfo info = System.Type.GetType("StageData_Stage" + stage + versionSuffix).GetField("StageDataDict");
 
             Dictionary<string, StageData> stageDataDict = (Dictionary<string, StageData>)info.GetValue(null);
 

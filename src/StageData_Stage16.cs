@@ -4,7 +4,7 @@ using UnityEngine;
 public partial class StageData_Stage16 
 {
     /// <summary>
-    /// Keyed by level name; stays null until assigned, so lookups before that throw.
+    /// Keyed by level name; filled by the static constructor in src/StageData/StageData_Stage16.cs.
     /// </summary>
     public static Dictionary<string, StageData> StageDataDict;
 }

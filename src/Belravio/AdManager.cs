@@ -270,10 +270,6 @@ namespace Belravio
         private static AndroidJavaObject jActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
         private static AndroidJavaObject jFrameLayout;
 
-        private static AndroidJavaRunnable tj;
-        private static AndroidJavaRunnable tk;
-        private static AndroidJavaRunnable tl;
-
         class AndroidOnTouchListener : AndroidJavaProxy
         {
             public AndroidOnTouchListener() : base("android.view.View$OnTouchListener") {}
@@ -387,7 +383,7 @@ namespace Belravio
                             try
                             {
                                 var category = (AdCategory)Enum.Parse(typeof(AdCategory), AppConfig.Instance.AdManager.InterstitialAdOnResume.Category);
-                                ManagerBase<AdManager>.Instance.ShowInterstitialWithLoading(category);
+                                AdManager.Instance.ShowInterstitialWithLoading(category);
                             }
                             catch
                             {

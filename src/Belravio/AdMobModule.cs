@@ -187,7 +187,7 @@ namespace Belravio
             AdMobPlugin.Application.Initialize(AppConfig.Instance.AdMob.Current.AppId);
 
             // ビヘイビア
-            Behaviour = ManagerBase<AdManager>.Instance.GameObject.AddComponent<AdMobModule.AdMobModuleBehaviour>();
+            Behaviour = AdManager.Instance.GameObject.AddComponent<AdMobModuleBehaviour>();
 
             // AdMob媒介モジュールのクラスリストをもとにインスタンス化
             foreach (var moduleClassName in AppConfig.Instance.AdMob.AdMobModuleClassNameList)

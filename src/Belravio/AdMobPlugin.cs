@@ -23,7 +23,7 @@ namespace Belravio
         private static readonly int viewGone = new AndroidJavaClass("android.view.View").GetStatic<int>("GONE");
 
         /// <summary>
-        /// Builds an upper-case hex MD5 of the device's ANDROID_ID. Only shown callers are none. If
+        /// Builds an upper-case hex MD5 of the device's ANDROID_ID. Nothing calls it. If
         /// the ID is null, the UTF8 encoding step throws.
         /// </summary>
         private static string getAdMobTestDeviceId()
@@ -278,8 +278,8 @@ namespace Belravio
                 // before build, so all modules take part in each load.
                 jActivity.Call("runOnUiThread", new AndroidJavaRunnable(() => {
                     var adRequestBuilder = new AndroidJavaObject("com.google.android.gms.ads.AdRequest$Builder");
-                    foreach (AdMobMediationModule p in admobModule.mediationModuleList)
-                        p.RegisterAdNetworkExtras(adRequestBuilder, adConfig);
+                    foreach (AdMobMediationModule module in admobModule.mediationModuleList)
+                        module.RegisterAdNetworkExtras(adRequestBuilder, adConfig);
                     var adRequest = adRequestBuilder.Call<AndroidJavaObject>("build");
                     jAdView.Call("loadAd", adRequest);
                 }));
@@ -428,8 +428,8 @@ namespace Belravio
                     jAd.Call("setAdListener", jAdListenerImpl);
                     jAd.Call("setAdUnitId", adConfig.AdUnitId);
                     var adRequestBuilder = new AndroidJavaObject("com.google.android.gms.ads.AdRequest$Builder");
-                    foreach (AdMobMediationModule p in admobModule.mediationModuleList)
-                        p.RegisterAdNetworkExtras(adRequestBuilder, adConfig);
+                    foreach (AdMobMediationModule module in admobModule.mediationModuleList)
+                        module.RegisterAdNetworkExtras(adRequestBuilder, adConfig);
                     var adRequest = adRequestBuilder.Call<AndroidJavaObject>("build");
                     jAd.Call("loadAd", adRequest);
                 }));
@@ -504,8 +504,8 @@ namespace Belravio
                 jActivity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
                 {
                     var adRequestBuilder = new AndroidJavaObject("com.google.android.gms.ads.AdRequest$Builder");
-                    foreach (AdMobMediationModule p in admobModule.mediationModuleList)
-                        p.RegisterAdNetworkExtras(adRequestBuilder, adConfig);
+                    foreach (AdMobMediationModule module in admobModule.mediationModuleList)
+                        module.RegisterAdNetworkExtras(adRequestBuilder, adConfig);
                     var adRequest = adRequestBuilder.Call<AndroidJavaObject>("build");
                     // This relies on the constructor's UI-thread runnable having already set
                     // jRewardedVideAd. Both are posted to the same UI thread, so they run in

@@ -14,9 +14,9 @@ namespace Belravio
             // Video
             { AdCategory.Video , "YOUR_ADMOB_VIDEO_UNIT_ID" },
         }; 
-        public static string ToUnitIdString( AdCategory c )
+        public static string ToUnitIdString( AdCategory category )
         {
-            return dict[c];
+            return dict[category];
         }
     }
 }

@@ -177,8 +177,8 @@ namespace Belravio
             while( Time.time < ( startTime + fadeTime ) )
             {
                 // Fraction of the fade elapsed, e.g. 0.5 s into a 1 s fade to 1 gives volume 0.5.
-                var f = ( Time.time - startTime ) / fadeTime;
-                SetVolume( f * volume );
+                var progress = ( Time.time - startTime ) / fadeTime;
+                SetVolume( progress * volume );
                 // Volume steps about 30 times a second in real time, while progress is measured in
                 // scaled game time.
                 yield return new WaitForSecondsRealtime( 1.0f / 30 );
@@ -195,8 +195,8 @@ namespace Belravio
             var startVolume = bgmSource.volume;
             while( Time.time < ( startTime + fadeTime ) )
             {
-                var f = ( 1.0f - ( Time.time - startTime ) / fadeTime ) * startVolume;
-                SetVolume( f );
+                var volume = ( 1.0f - ( Time.time - startTime ) / fadeTime ) * startVolume;
+                SetVolume( volume );
                 yield return new WaitForSecondsRealtime( 1.0f / 30 );
             }
             // Once stopped, the volume is set back, so the next track plays at it.

@@ -52,8 +52,8 @@ namespace Belravio
 			// as a message to a component of this type.
 			CreateCallbackObject (completeAction);
 			
-			using (var obj = new AndroidJavaClass (JavaClassName)) {
-				obj.CallStatic ("postTwitter", message, url);
+			using (var pluginClass = new AndroidJavaClass (JavaClassName)) {
+				pluginClass.CallStatic ("postTwitter", message, url);
 			}
 		}
 		
@@ -61,8 +61,8 @@ namespace Belravio
 		{
 			CreateCallbackObject (completeAction);
 
-			using (var obj = new AndroidJavaClass (JavaClassName)) {
-				obj.CallStatic ("postTwitterImage", fileName, message, url, progressMessage);
+			using (var pluginClass = new AndroidJavaClass (JavaClassName)) {
+				pluginClass.CallStatic ("postTwitterImage", fileName, message, url, progressMessage);
 			}
 		}
 		
@@ -76,10 +76,10 @@ namespace Belravio
 		{
 			CreateCallbackObject (completeAction);
 			
-			using (var obj = new AndroidJavaClass (JavaClassName)) {
+			using (var pluginClass = new AndroidJavaClass (JavaClassName)) {
 				// Only the URL is passed on to the native side; the message argument is not sent
 				// for Facebook.
-				obj.CallStatic ("postFacebook", url);
+				pluginClass.CallStatic ("postFacebook", url);
 			}
 		}
 		

@@ -200,13 +200,13 @@ namespace Nex8Tracking
 		{
             // List<Item> cannot be passed as List<JsonObject>, so ConvertAll builds a new list of
             // the base type.
-            return new JsonObjectArray(list.ConvertAll(c => mo(c)));
+            return new JsonObjectArray(list.ConvertAll(c => AsJsonObject(c)));
 		}
 
         /// <summary>
         /// Identity upcast used by ConvertAll.
         /// </summary>
-        private static JsonObject mo<T>(T c) where T : JsonObject
+        private static JsonObject AsJsonObject<T>(T c) where T : JsonObject
 		{
             return c;
         }

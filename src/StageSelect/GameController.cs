@@ -71,7 +71,7 @@ namespace StageSelect
                 button.name = "Button_Level_" + level;
 
                 button.GetComponent<Button>().onClick.AddListener(() => {
-                    Belravio.ManagerBase<Belravio.AudioManager>.Instance.PlaySE(Belravio.Audio.SE.se_select);
+                    Belravio.AudioManager.Instance.PlaySE(Belravio.Audio.SE.se_select);
                     SceneManager.LoadScene("LevelLock", LoadSceneMode.Additive);
                 });
                 
@@ -114,19 +114,19 @@ namespace StageSelect
 
 		public void StartGame(int level)
 		{
-            Belravio.ManagerBase<Belravio.AudioManager>.Instance.PlaySE(Belravio.Audio.SE.se_select);
+            Belravio.AudioManager.Instance.PlaySE(Belravio.Audio.SE.se_select);
 
 			StageParams.Level = level;
 
             // BGM starts here while the fade into the game scene is running.
             Fade.LoadScene("Game");
 
-            Belravio.ManagerBase<Belravio.AudioManager>.Instance.PlayBGM(Belravio.RandomAudio.BGM);
+            Belravio.AudioManager.Instance.PlayBGM(Belravio.RandomAudio.BGM);
 		}
 
 		public void Close()
 		{
-            Belravio.ManagerBase<Belravio.AudioManager>.Instance.PlaySE(Belravio.Audio.SE.se_select);
+            Belravio.AudioManager.Instance.PlaySE(Belravio.Audio.SE.se_select);
 
             Fade.LoadScene("Top");
 		}
